@@ -1,7 +1,6 @@
 using System;
 using CaltaTor.MicomTool.Update.Entity;
 using CaltaTor.MicomTool.Update.Properties;
-using CaltaTor.MicomTool.Update.Entity.Xml;
 
 namespace CaltaTor.MicomTool.Update.Configurations
 {

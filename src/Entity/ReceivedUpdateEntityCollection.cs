@@ -690,7 +690,7 @@ namespace CaltaTor.MicomTool.Update.Entity
                 WebAccessException exception2 = exception as WebAccessException;
                 // A WebAccessException that needs proxy authentication raises only
                 // RequiredProxyAuthentication and does not raise FailedToReceive.
-                if (exception2.RequiredProxyAuthentication == Update.RequiredProxyAuthentication.None)
+                if (exception2.RequiredProxyAuthentication == System.Net.AuthenticationSchemes.None)
                 {
                     e.InlineMessage = exception2.Message;
                     e.MessageBody = exception2.MessageBody;

@@ -897,10 +897,10 @@ namespace CaltaTor.MicomTool.Update.Entity
                         this.messageBody = we.MessageBody;
                         this.messageTitle = we.MessageTitle;
                         this.inlineMessage = we.Message;
-                        // NotRequired is an ordinary failure. Otherwise the messages are kept and
+                        // No proxy authentication scheme means an ordinary failure. Otherwise the messages are kept and
                         // RequiredProxyAuthentication is raised instead of Downloaded, leaving
                         // downloadState at InProcess.
-                        if (we.RequiredProxyAuthentication == Entity.RequiredProxyAuthentication.NotRequired)
+                        if (we.RequiredProxyAuthentication == System.Net.AuthenticationSchemes.None)
                         {
                             this.riseDownloadedEvent(ExecutionState.Failed);
                             return;

@@ -68,7 +68,7 @@ namespace CaltaTor.MicomTool.Update.Messaging {
         /// <exception cref="System.ArgumentException">
         /// parameters is a null reference(Nothing in Visual Basic).
         /// </exception>
-        public static string GetMessageBody(string messageNumber, string[] parameters) {
+        public static string GetMessageBody(string messageNumber, params string[] parameters) {
             string message = null;
             try {
                 // A null parameters array ends up as ArgumentNullException from string.Format.
@@ -159,7 +159,7 @@ namespace CaltaTor.MicomTool.Update.Messaging {
         /// <exception cref="System.ArgumentException">
         /// parameters is a null reference(Nothing in Visual Basic).
         /// </exception>
-        public static string GetInlineMessage(string messageNumber, string[] parameters) {
+        public static string GetInlineMessage(string messageNumber, params string[] parameters) {
             string message = null;
             try {
                 // The parameters are put into the body first, then the body is wrapped with the

@@ -1,9 +1,7 @@
 using CaltaTor.MicomTool.Update.Gui.Forms;
 using CaltaTor.MicomTool.Update.Gui;
 using CaltaTor.MicomTool.Update.Entity;
-using CaltaTor.MicomTool.Update.Process;
 using CaltaTor.MicomTool.Update.Messaging;
-using CaltaTor.MicomTool.Update.Entity.Xml;
 using System.Xml.XPath;
 using System.Xml.Schema;
 

@@ -1,7 +1,6 @@
 using CaltaTor.MicomTool.Update.Configurations;
 using CaltaTor.MicomTool.Update.Entity;
 using CaltaTor.MicomTool.Update.Gui;
-using CaltaTor.MicomTool.Update.IO;
 using CaltaTor.MicomTool.Update.Messaging;
 
 namespace CaltaTor.MicomTool.Update.Controller.State
@@ -59,7 +58,7 @@ namespace CaltaTor.MicomTool.Update.Controller.State
                     // cleared.
                     CreateExecutingEntities(context, false, true);
                 }
-                catch (Update.IO.FileModifyException e) 
+                catch (FileModifyException e) 
                 {
                     // ミューテックスの開放
                     UpdateManagerEnvironment.ExecutionRight.ReleaseMutex();

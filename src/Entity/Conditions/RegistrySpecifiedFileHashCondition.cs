@@ -20,11 +20,11 @@ namespace CaltaTor.MicomTool.Update.Entity.Conditions
         /// <summary>
         /// パソコン上に存在することが想定されるファイルのハッシュ値。
         /// </summary>
-        private Collection<Byte> sha256Hash;
+        private Collection<Byte> sha256Hash = new Collection<Byte>();
         #endregion
 
         /// <summary>
-        /// This parameterless constructor is kept for serialization. It leaves sha256Hash null, so
+        /// This parameterless constructor is kept for serialization. It leaves sha256Hash empty, so
         /// IsTrue returns false until a hash is set.
         /// </summary>
         public RegistrySpecifiedFileHashCondition()

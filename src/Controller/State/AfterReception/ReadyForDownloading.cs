@@ -1,7 +1,6 @@
 using System;
 using CaltaTor.MicomTool.Update.Configurations;
 using CaltaTor.MicomTool.Update.Entity;
-using CaltaTor.MicomTool.Update.Communication;
 using CaltaTor.MicomTool.Update.Controller;
 using CaltaTor.MicomTool.Update.Controller.State.Execution;
 using CaltaTor.MicomTool.Update.Gui;

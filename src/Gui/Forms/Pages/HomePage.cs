@@ -1,6 +1,5 @@
 using System;
 
-using CaltaTor.MicomTool.Update.Gui.Serialization;
 using CaltaTor.MicomTool.Update.Messaging;
 using CaltaTor.MicomTool.Update.Properties;
 

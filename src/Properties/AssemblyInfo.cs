@@ -1,0 +1,9 @@
+using System.Reflection;
+using System.Runtime.CompilerServices;
+
+[assembly: AssemblyTitle("UpdateLib")]
+[assembly: AssemblyDescription("Update Manager library")]
+[assembly: AssemblyCopyright("Copyright (C) CaltaTor")]
+[assembly: AssemblyVersion("1.0.0.0")]
+[assembly: InternalsVisibleTo("UpdateManager")]
+[assembly: InternalsVisibleTo("UpdateLib.Tests")]

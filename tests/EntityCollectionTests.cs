@@ -1,0 +1,87 @@
+using System.Linq;
+using CaltaTor.MicomTool.Update.Entity;
+using CaltaTor.MicomTool.Update.Tests.Support;
+using Xunit;
+
+namespace CaltaTor.MicomTool.Update.Tests
+{
+    /// <summary>
+    /// The collections that the program keeps between runs.
+    /// </summary>
+    [Collection(TestInstallation.COLLECTION)]
+    public class EntityCollectionTests
+    {
+        public EntityCollectionTests()
+        {
+            TestInstallation.Reset();
+        }
+
+        [Fact]
+        public void TheDeviceFilterHistoryKeepsTheFiveNewestFilters()
+        {
+            AvailableDeviceFilterCollection filters = AvailableDeviceFilterCollection.Load();
+            for (int i = 1; i <= 6; i++)
+            {
+                filters.Add(new DeviceFilter { MicrocontrollerName = "R" + i, Nickname = "G" + i });
+            }
+            filters.Add(new DeviceFilter());
+            filters.Save();
+
+            AvailableDeviceFilterCollection loaded = AvailableDeviceFilterCollection.Load();
+            Assert.Equal(new[] { "R6, G6", "R5, G5", "R4, G4", "R3, G3", "R2, G2" }, loaded.Names);
+            Assert.Contains(new DeviceFilter { MicrocontrollerName = "R4", Nickname = "G4" }, loaded);
+            Assert.Equal("G3", loaded["R3, G3"].Nickname);
+        }
+
+        [Fact]
+        public void ADeviceFilterRelatesToDevicesThatShareItsFields()
+        {
+            var device = new DeviceFilter { MicrocontrollerName = "R5F100LE", Nickname = "G13" };
+            Assert.True(device.HasRelation(new DeviceFilter { Nickname = "G13" }));
+            Assert.False(device.HasRelation(new DeviceFilter { Nickname = "G14", ProductName = "Board" }));
+            Assert.True(new DeviceFilter().HasRelation(new DeviceFilter { Nickname = "G14" }));
+
+            var update = new UpdateEntity();
+            update.RelatedDevices.Add(new DeviceFilter { Nickname = "G14" });
+            update.RelatedDevices.Add(new DeviceFilter { MicrocontrollerName = "R5F100LE" });
+            Assert.True(update.HasRelation(device));
+            Assert.False(update.HasRelation(new DeviceFilter { MicrocontrollerName = "R5F104" }));
+        }
+
+        [Fact]
+        public void HiddenUpdatesAndTheLastResultAreKept()
+        {
+            HiddenUpdateEntityCollection hidden = HiddenUpdateEntityCollection.Load();
+            hidden.Add(new UpdateEntity { Id = "A", Title = "Update A" });
+            hidden.Save();
+            Assert.Equal("Update A", HiddenUpdateEntityCollection.Load()["A"].Title);
+
+            LastExecutedUpdateEntityCollection last = LastExecutedUpdateEntityCollection.Load();
+            last.Add(new UpdateEntity { Id = "TOOL", InstallState = ExecutionState.Succeed });
+            last.Add(new UpdateEntity { Id = "DEVICE", InstallState = ExecutionState.Suspended });
+            last.Save();
+            Assert.Equal(new[] { "DEVICE" }, LastExecutedUpdateEntityCollection.Load().SuspendedInstallation.Select(e => e.Id));
+
+            UpdateHistoryCollection history = UpdateHistoryCollection.Load();
+            history.Add(last["TOOL"]);
+            history.Add(last["TOOL"]);
+            history.Save();
+            Assert.Equal(2, UpdateHistoryCollection.Load().Count);
+        }
+
+        [Fact]
+        public void TheUpdateManagersOwnUpdateWaitsForItsPreconditions()
+        {
+            var last = new LastExecutedUpdateEntityCollection();
+            var manager = new UpdateEntity { Id = "UM", ToolName = "UpdateManager", InstallState = ExecutionState.Suspended };
+            manager.Preconditions.Add("LIB");
+            last.Add(manager);
+            last.Add(new UpdateEntity { Id = "LIB-1", InstallState = ExecutionState.Succeed });
+            last.Add(new UpdateEntity { Id = "LIB-2", InstallState = ExecutionState.Suspended });
+            Assert.Null(last.SuspendedUpdateManagerInstallation);
+
+            last["LIB-2"].InstallState = ExecutionState.Succeed;
+            Assert.Same(manager, last.SuspendedUpdateManagerInstallation);
+        }
+    }
+}
