@@ -421,25 +421,25 @@ namespace CaltaTor.MicomTool.Update.Gui
 
         public static void ShowErrorMessage(string message, string title)
         {
-            MessageBox.Show(message, title, MessageBoxButtons.OK, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1, MessageBoxOptions.None);
+            MessageBox.Show(message, title, MessageBoxButtons.OK, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1);
         }
 
         public static void ShowMessage(string message, string title)
         {
-            MessageBox.Show(message, title, MessageBoxButtons.OK, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1, MessageBoxOptions.None);
+            MessageBox.Show(message, title, MessageBoxButtons.OK, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1);
         }
 
         public static bool RequestAgreement(string message, string title, bool agreeByDefault)
         {
             // Button1 is Yes and Button2 is No, so agreeByDefault picks which one Enter selects.
-            var result = MessageBox.Show(message, title, MessageBoxButtons.YesNo, MessageBoxIcon.Question, agreeByDefault ? MessageBoxDefaultButton.Button1 : MessageBoxDefaultButton.Button2, MessageBoxOptions.None);
+            var result = MessageBox.Show(message, title, MessageBoxButtons.YesNo, MessageBoxIcon.Question, agreeByDefault ? MessageBoxDefaultButton.Button1 : MessageBoxDefaultButton.Button2);
             return result == DialogResult.Yes;
         }
 
         public static bool RequestRetry(string message, string title, bool retryByDefault)
         {
             // Button1 is Retry and Button2 is Cancel.
-            var result = MessageBox.Show(message, title, MessageBoxButtons.RetryCancel, MessageBoxIcon.Question, retryByDefault ? MessageBoxDefaultButton.Button1 : MessageBoxDefaultButton.Button2, MessageBoxOptions.None);
+            var result = MessageBox.Show(message, title, MessageBoxButtons.RetryCancel, MessageBoxIcon.Question, retryByDefault ? MessageBoxDefaultButton.Button1 : MessageBoxDefaultButton.Button2);
             return result == DialogResult.Retry;
         }
 

@@ -28,6 +28,30 @@ namespace CaltaTor.MicomTool.Update.Properties {
             }
         }
 
+        internal static string AutoUpdateFoundUpdatesMessage {
+            get {
+                return ResourceManager.GetString("AutoUpdateFoundUpdatesMessage", resourceCulture);
+            }
+        }
+
+        internal static string AutoUpdateFoundUpdatesTitle {
+            get {
+                return ResourceManager.GetString("AutoUpdateFoundUpdatesTitle", resourceCulture);
+            }
+        }
+
+        internal static string AutoUpdateNotifyIconChecking {
+            get {
+                return ResourceManager.GetString("AutoUpdateNotifyIconChecking", resourceCulture);
+            }
+        }
+
+        internal static string AutoUpdateNotifyIconDownloading {
+            get {
+                return ResourceManager.GetString("AutoUpdateNotifyIconDownloading", resourceCulture);
+            }
+        }
+
         internal static string DefaultCategoryDeviceDependentInformation {
             get {
                 return ResourceManager.GetString("DefaultCategoryDeviceDependentInformation", resourceCulture);
@@ -61,6 +85,96 @@ namespace CaltaTor.MicomTool.Update.Properties {
         internal static string DefaultDisplayedCategoryMicomTool {
             get {
                 return ResourceManager.GetString("DefaultDisplayedCategoryMicomTool", resourceCulture);
+            }
+        }
+
+        internal static string Detail {
+            get {
+                return ResourceManager.GetString("Detail", resourceCulture);
+            }
+        }
+
+        internal static string DownloadAndInstallPageDivMain {
+            get {
+                return ResourceManager.GetString("DownloadAndInstallPageDivMain", resourceCulture);
+            }
+        }
+
+        internal static string DownloadAndInstallPageTitle {
+            get {
+                return ResourceManager.GetString("DownloadAndInstallPageTitle", resourceCulture);
+            }
+        }
+
+        internal static string DownloadOnlyPageDivMain {
+            get {
+                return ResourceManager.GetString("DownloadOnlyPageDivMain", resourceCulture);
+            }
+        }
+
+        internal static string DownloadOnlyPageTitle {
+            get {
+                return ResourceManager.GetString("DownloadOnlyPageTitle", resourceCulture);
+            }
+        }
+
+        internal static string ErrorPageDivMain {
+            get {
+                return ResourceManager.GetString("ErrorPageDivMain", resourceCulture);
+            }
+        }
+
+        internal static string FolderBrowserDialogCopyDescription {
+            get {
+                return ResourceManager.GetString("FolderBrowserDialogCopyDescription", resourceCulture);
+            }
+        }
+
+        internal static string HistoryPageDivMain {
+            get {
+                return ResourceManager.GetString("HistoryPageDivMain", resourceCulture);
+            }
+        }
+
+        internal static string HistoryPageThDate {
+            get {
+                return ResourceManager.GetString("HistoryPageThDate", resourceCulture);
+            }
+        }
+
+        internal static string HistoryPageThState {
+            get {
+                return ResourceManager.GetString("HistoryPageThState", resourceCulture);
+            }
+        }
+
+        internal static string HistoryPageThTitle {
+            get {
+                return ResourceManager.GetString("HistoryPageThTitle", resourceCulture);
+            }
+        }
+
+        internal static string HistoryPageTitle {
+            get {
+                return ResourceManager.GetString("HistoryPageTitle", resourceCulture);
+            }
+        }
+
+        internal static string HomePageDivMain {
+            get {
+                return ResourceManager.GetString("HomePageDivMain", resourceCulture);
+            }
+        }
+
+        internal static string HomePageTitle {
+            get {
+                return ResourceManager.GetString("HomePageTitle", resourceCulture);
+            }
+        }
+
+        internal static string MenuPageDivMenu {
+            get {
+                return ResourceManager.GetString("MenuPageDivMenu", resourceCulture);
             }
         }
 
@@ -112,9 +226,129 @@ namespace CaltaTor.MicomTool.Update.Properties {
             }
         }
 
+        internal static string RestoreHiddenUpdatesPageDivMain {
+            get {
+                return ResourceManager.GetString("RestoreHiddenUpdatesPageDivMain", resourceCulture);
+            }
+        }
+
+        internal static string RestoreHiddenUpdatesPageDivTitle {
+            get {
+                return ResourceManager.GetString("RestoreHiddenUpdatesPageDivTitle", resourceCulture);
+            }
+        }
+
+        internal static string TotalDownloadSize {
+            get {
+                return ResourceManager.GetString("TotalDownloadSize", resourceCulture);
+            }
+        }
+
+        internal static string UpdateCatalogTableADetail {
+            get {
+                return ResourceManager.GetString("UpdateCatalogTableADetail", resourceCulture);
+            }
+        }
+
+        internal static string UpdateCatalogTableInputHide {
+            get {
+                return ResourceManager.GetString("UpdateCatalogTableInputHide", resourceCulture);
+            }
+        }
+
+        internal static string UpdateCatalogTablePDownloadSize {
+            get {
+                return ResourceManager.GetString("UpdateCatalogTablePDownloadSize", resourceCulture);
+            }
+        }
+
         internal static string UpdateManager {
             get {
                 return ResourceManager.GetString("UpdateManager", resourceCulture);
+            }
+        }
+
+        internal static string UpdateResultImgDownload {
+            get {
+                return ResourceManager.GetString("UpdateResultImgDownload", resourceCulture);
+            }
+        }
+
+        internal static string UpdateResultImgFailed {
+            get {
+                return ResourceManager.GetString("UpdateResultImgFailed", resourceCulture);
+            }
+        }
+
+        internal static string UpdateResultImgInstall {
+            get {
+                return ResourceManager.GetString("UpdateResultImgInstall", resourceCulture);
+            }
+        }
+
+        internal static string UpdateResultImgSuccess {
+            get {
+                return ResourceManager.GetString("UpdateResultImgSuccess", resourceCulture);
+            }
+        }
+
+        internal static string UpdateResultImgSuspended {
+            get {
+                return ResourceManager.GetString("UpdateResultImgSuspended", resourceCulture);
+            }
+        }
+
+        internal static string UpdateResultPageDivMain {
+            get {
+                return ResourceManager.GetString("UpdateResultPageDivMain", resourceCulture);
+            }
+        }
+
+        internal static string UpdateResultPageLiFailed {
+            get {
+                return ResourceManager.GetString("UpdateResultPageLiFailed", resourceCulture);
+            }
+        }
+
+        internal static string UpdateResultPageLiSuccess {
+            get {
+                return ResourceManager.GetString("UpdateResultPageLiSuccess", resourceCulture);
+            }
+        }
+
+        internal static string UpdateResultPageLiSuspended {
+            get {
+                return ResourceManager.GetString("UpdateResultPageLiSuspended", resourceCulture);
+            }
+        }
+
+        internal static string UpdateResultPageTitle {
+            get {
+                return ResourceManager.GetString("UpdateResultPageTitle", resourceCulture);
+            }
+        }
+
+        internal static string UpdateSelectionPageDivMain {
+            get {
+                return ResourceManager.GetString("UpdateSelectionPageDivMain", resourceCulture);
+            }
+        }
+
+        internal static string UpdateSelectionPageTitle {
+            get {
+                return ResourceManager.GetString("UpdateSelectionPageTitle", resourceCulture);
+            }
+        }
+
+        internal static global::System.Drawing.Icon Update16 {
+            get {
+                return new global::System.Drawing.Icon(typeof(Resources).Assembly.GetManifestResourceStream("CaltaTor.MicomTool.Update.Properties.Update16.ico"));
+            }
+        }
+
+        internal static global::System.Drawing.Icon updatenew {
+            get {
+                return new global::System.Drawing.Icon(typeof(Resources).Assembly.GetManifestResourceStream("CaltaTor.MicomTool.Update.Properties.updatenew.ico"));
             }
         }
     }

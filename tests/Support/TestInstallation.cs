@@ -1,6 +1,8 @@
 using System;
 using System.IO;
+using System.Runtime.CompilerServices;
 using CaltaTor.MicomTool.Update.Configurations;
+using Mono.Unix.Native;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -10,7 +12,8 @@ namespace CaltaTor.MicomTool.Update.Tests.Support
     /// <summary>
     /// Lays out, once a test run, the installation that the library reads (in a temporary folder
     /// that becomes the working directory, where Mono resolves the suite's Common Program Files
-    /// folder) and points the per-user data folder there too. The machine-wide data folder
+    /// folder; its RootDir is the folder that holds the test output folder CS+) and points the
+    /// per-user data folder there too. The machine-wide data folder
     /// (/usr/share under Mono) is removed at the end of the run when the run created it.
     /// Every test class joins the one collection <see cref="COLLECTION"/>, whose fixture cleans up.
     /// </summary>
@@ -35,18 +38,37 @@ namespace CaltaTor.MicomTool.Update.Tests.Support
             Directory.CreateDirectory(Root);
             Environment.CurrentDirectory = Root;
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(Root, "local"));
+            Environment.SetEnvironmentVariable("MONO_BROWSER_ENGINE", "webkit");
 
-            string suite = UpdateManagerEnvironment.GetBasePath(BasePath.MicomToolCommonProgramFiles);
+            // Mono gives no Common Program Files folder, so the suite's folder lies in the working
+            // directory. Mono maps the backslashes of absolute paths only, so the two files that
+            // the library names by a relative path with a backslash are also linked under those
+            // literal names (Mono.Unix does not map them).
+            string suite = Path.Combine(Root, "CaltaTor CubeSuite+");
             InstallInfo = Path.Combine(suite, "InstallInfo");
             Directory.CreateDirectory(InstallInfo);
             File.WriteAllText(Path.Combine(InstallInfo, "(CS+ Update Manager).xml"), "<Install/>");
-            File.WriteAllText(Path.Combine(InstallInfo, "QSsetup.ini"), "[SETTING]\nRootDir=" + Path.Combine(Root, "root") + "\n");
-            Directory.CreateDirectory(Path.Combine(Root, "root", "CS+", "UpdateManager"));
+            File.WriteAllText(Path.Combine(InstallInfo, "QSsetup.ini"),
+                "[SETTING]\nRootDir=" + Path.GetDirectoryName(Path.GetDirectoryName(typeof(TestInstallation).Assembly.Location)) + "\n");
+            foreach (string name in new[] { "(CS+ Update Manager).xml", "QSsetup.ini" })
+            {
+                Syscall.symlink(Path.Combine(InstallInfo, name), suite + "/InstallInfo\\" + name);
+            }
 
-            commonSuite = UpdateManagerEnvironment.GetBasePath(BasePath.MicomToolCommonApplicationData);
+            commonSuite = basePath(BasePath.MicomToolCommonApplicationData);
             ownsCommonSuite = !Directory.Exists(commonSuite);
-            LocalData = UpdateManagerEnvironment.GetBasePath(BasePath.UpdateManagerLocalApplicationData);
-            CommonData = UpdateManagerEnvironment.GetBasePath(BasePath.UpdateManagerCommonApplicationData);
+            LocalData = basePath(BasePath.UpdateManagerLocalApplicationData);
+            CommonData = basePath(BasePath.UpdateManagerCommonApplicationData);
+        }
+
+        /// <summary>
+        /// Mono may initialise a type when it compiles a method that uses it; the library reads the
+        /// installation when it is initialised, so it is first used here, once the files exist.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static string basePath(BasePath path)
+        {
+            return UpdateManagerEnvironment.GetBasePath(path);
         }
 
         /// <summary>

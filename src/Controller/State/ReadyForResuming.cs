@@ -64,6 +64,7 @@ namespace CaltaTor.MicomTool.Update.Controller.State
                     UpdateManagerEnvironment.ExecutionRight.ReleaseMutex();
                     // エラーメッセージを表示
                     Update.Gui.GuiController.ShowErrorMessage(e.MessageBody, e.MessageTitle);
+                    return;
                 }
 
                 //アップデート再開開始直後の制御状態に移行する

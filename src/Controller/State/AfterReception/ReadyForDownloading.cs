@@ -52,10 +52,10 @@ namespace CaltaTor.MicomTool.Update.Controller.State.AfterReception
             }
             catch (FileModifyException ex)
             {
-                // After a failure, the mutex is released, but execution still falls through to the
-                // state change below.
+                // After a failure, the mutex is released and the state stays as it is.
                 UpdateManagerEnvironment.ExecutionRight.ReleaseMutex();
                 GuiController.ShowErrorMessage(ex.MessageBody, ex.MessageTitle);
+                return;
             }
 
             context.State = new StartingToDownloadUpdates();

@@ -1,0 +1,21 @@
+using CaltaTor.MicomTool.Update.Controller.State.BeforeReception;
+
+namespace CaltaTor.MicomTool.Update.Controller.State.Execution
+{
+    /// <summary>
+    /// The run is over and the privileged install server was asked to exit; the result is shown once it has.
+    /// </summary>
+    public class ExitingPrivilegedInstallServer : AbstractUpdateControllerStateBase
+    {
+        public ExitingPrivilegedInstallServer()
+        {
+        }
+
+        internal override void HandleTerminatedServer(IUpdateControllerContext context)
+        {
+            PrivilegedInstallClient.Exit();
+            context.State = new CompletedUpdate();
+            ShowUpdateResult(context);
+        }
+    }
+}

@@ -1,0 +1,152 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using CaltaTor.MicomTool.Update.Controller;
+using CaltaTor.MicomTool.Update.Entity;
+using CaltaTor.MicomTool.Update.Gui;
+using CaltaTor.MicomTool.Update.Gui.Forms;
+
+namespace CaltaTor.MicomTool.Update.Tests.Support
+{
+    /// <summary>
+    /// Runs an entry method of <see cref="UpdateController"/> on its own window thread, as the
+    /// program does, and drives its window: the elements of its pages and its dialogs.
+    /// </summary>
+    internal sealed class Window : IDisposable
+    {
+        /// <summary>
+        /// The static events the controller subscribes to; a test run has several controllers, so
+        /// each one's handlers are taken off again when it is done.
+        /// </summary>
+        private static readonly FieldInfo[] staticEvents =
+            typeof(ReceivedUpdateEntityCollection).GetFields(BindingFlags.NonPublic | BindingFlags.Static)
+            .Concat(typeof(PrivilegedInstallClient).GetFields(BindingFlags.NonPublic | BindingFlags.Static))
+            .Where(f => typeof(Delegate).IsAssignableFrom(f.FieldType)).ToArray();
+
+        private readonly Dictionary<FieldInfo, object> handlers = staticEvents.ToDictionary(f => f, f => f.GetValue(null));
+        private readonly Thread thread;
+
+        public Window(Action<UpdateController> entry)
+        {
+            this.Controller = new UpdateController();
+            this.thread = new Thread(() => entry(this.Controller)) { IsBackground = true };
+            this.thread.SetApartmentState(ApartmentState.STA);
+            this.thread.Start();
+            WaitFor(() => this.Form != null && this.Form.IsHandleCreated);
+        }
+
+        public UpdateController Controller { get; private set; }
+
+        public FormUpdateManager Form
+        {
+            get
+            {
+                return this.Controller.Gui == null ? null : (FormUpdateManager)typeof(GuiController)
+                    .GetField("formUpdateManager", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(this.Controller.Gui);
+            }
+        }
+
+        /// <summary>
+        /// Starts the foreground check as the program does without device options.
+        /// </summary>
+        public static Window Foreground()
+        {
+            return new Window(controller => controller.CheckForUpdates(new DeviceFilter()));
+        }
+
+        public static void WaitFor(Func<bool> condition, int seconds = 60)
+        {
+            DateTime end = DateTime.Now.AddSeconds(seconds);
+            while (!condition())
+            {
+                if (end < DateTime.Now)
+                {
+                    throw new TimeoutException();
+                }
+                Thread.Sleep(50);
+            }
+        }
+
+        public T Get<T>(Func<T> query)
+        {
+            return (T)this.Form.Invoke(query);
+        }
+
+        public void Do(Action action)
+        {
+            this.Form.Invoke(action);
+        }
+
+        /// <summary>
+        /// Gets an element of the main area, or of the menu; null while the document (re)loads.
+        /// </summary>
+        public HtmlElement Element(string id, bool menu = false)
+        {
+            HtmlDocument document = this.Form.Controls.OfType<WebBrowser>().Single(b => (b.Dock == DockStyle.Left) == menu).Document;
+            return document == null ? null : document.GetElementById(id);
+        }
+
+        public string Text(string id, bool menu = false)
+        {
+            return this.Get(() => { HtmlElement e = this.Element(id, menu); return e == null ? null : e.InnerText; });
+        }
+
+        public void Click(string id, bool menu = false)
+        {
+            this.Do(() => this.Element(id, menu).RaiseEvent("onclick"));
+        }
+
+        /// <summary>
+        /// Clicks an element whose handler opens a dialog, answers the dialog and returns its text.
+        /// </summary>
+        public string ClickAndAnswer(string id, DialogResult result, bool menu = false)
+        {
+            this.Form.BeginInvoke((Action)(() => this.Element(id, menu).RaiseEvent("onclick")));
+            return this.Answer(result);
+        }
+
+        /// <summary>
+        /// Waits until the main area holds the text and the checking dialog is gone, as a user would.
+        /// </summary>
+        public void WaitForText(string text)
+        {
+            WaitFor(() => (this.Text("divMain") ?? string.Empty).Contains(text) && this.Get(() => typeof(GuiController)
+                .GetField("formCheckingUpdates", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(this.Controller.Gui) == null));
+        }
+
+        /// <summary>
+        /// Waits for a dialog other than the progress dialogs, answers it and returns its text.
+        /// </summary>
+        public string Answer(DialogResult result)
+        {
+            Form dialog = null;
+            WaitFor(() => (dialog = this.Get(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal
+                && !(f is FormCheckingUpdates) && !(f is FormUpdateProgress)))) != null);
+            return this.Get(() =>
+            {
+                // Mono's message box keeps its text in a field rather than in a control.
+                FieldInfo message = dialog.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+                string text = dialog.Text + "\n" + (message != null ? message.GetValue(dialog)
+                    : string.Join("\n", dialog.Controls.Cast<Control>().Select(c => c.Text)));
+                dialog.DialogResult = result;
+                return text;
+            });
+        }
+
+        public void Dispose()
+        {
+            if (this.thread.IsAlive)
+            {
+                this.Do(() => this.Form.Close());
+                this.thread.Join(TimeSpan.FromSeconds(30));
+            }
+            foreach (KeyValuePair<FieldInfo, object> handler in this.handlers)
+            {
+                handler.Key.SetValue(null, handler.Value);
+            }
+        }
+    }
+}
