@@ -25,6 +25,11 @@ namespace CaltaTor.MicomTool.Update.Tests.Support
 
         public static readonly string InstallInfo;
 
+        /// <summary>
+        /// The checkout, which holds the stand-ins.
+        /// </summary>
+        public static readonly string RepositoryRoot = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(typeof(TestInstallation).Assembly.Location), "..", "..", ".."));
+
         public static readonly string LocalData;
 
         public static readonly string CommonData;
@@ -39,6 +44,8 @@ namespace CaltaTor.MicomTool.Update.Tests.Support
             Environment.CurrentDirectory = Root;
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(Root, "local"));
             Environment.SetEnvironmentVariable("MONO_BROWSER_ENGINE", "webkit");
+            // The program reaches the stand-in vendor server through the proxy, which Mono reads once.
+            Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + VendorServer.Port);
 
             // Mono gives no Common Program Files folder, so the suite's folder lies in the working
             // directory. Mono maps the backslashes of absolute paths only, so the two files that
@@ -76,6 +83,7 @@ namespace CaltaTor.MicomTool.Update.Tests.Support
         /// </summary>
         public static void Clean()
         {
+            VendorServer.Stop();
             Environment.CurrentDirectory = Path.GetTempPath();
             Directory.Delete(Root, true);
             if (ownsCommonSuite && Directory.Exists(commonSuite))
@@ -85,7 +93,8 @@ namespace CaltaTor.MicomTool.Update.Tests.Support
         }
 
         /// <summary>
-        /// Empties the data folders, so that a test starts from no saved state.
+        /// Empties the data folders, so that a test starts from no saved state, but for the override
+        /// file UpdateBaseUri that points the program at the stand-in vendor server.
         /// </summary>
         public static void Reset()
         {
@@ -97,6 +106,7 @@ namespace CaltaTor.MicomTool.Update.Tests.Support
                 }
                 Directory.CreateDirectory(folder);
             }
+            File.WriteAllText(Path.Combine(LocalData, "UpdateBaseUri"), "http://updates.vendor.example/");
         }
 
         /// <summary>

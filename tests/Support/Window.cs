@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -12,8 +13,8 @@ using CaltaTor.MicomTool.Update.Gui.Forms;
 namespace CaltaTor.MicomTool.Update.Tests.Support
 {
     /// <summary>
-    /// Runs an entry method of <see cref="UpdateController"/> on its own window thread, as the
-    /// program does, and drives its window: the elements of its pages and its dialogs.
+    /// Runs an entry method of <see cref="UpdateController"/> on the window thread, as the program
+    /// does, and drives its window: the elements of its pages and its dialogs.
     /// </summary>
     internal sealed class Window : IDisposable
     {
@@ -26,15 +27,29 @@ namespace CaltaTor.MicomTool.Update.Tests.Support
             .Concat(typeof(PrivilegedInstallClient).GetFields(BindingFlags.NonPublic | BindingFlags.Static))
             .Where(f => typeof(Delegate).IsAssignableFrom(f.FieldType)).ToArray();
 
+        /// <summary>
+        /// The one window thread of the test run: under Mono, asynchronous work started on a
+        /// window thread is handed back to the first window thread, as in the program, which has one.
+        /// </summary>
+        private static readonly BlockingCollection<Action> windowJobs = startWindowThread();
+
         private readonly Dictionary<FieldInfo, object> handlers = staticEvents.ToDictionary(f => f, f => f.GetValue(null));
-        private readonly Thread thread;
+        private readonly ManualResetEvent ended = new ManualResetEvent(false);
 
         public Window(Action<UpdateController> entry)
         {
             this.Controller = new UpdateController();
-            this.thread = new Thread(() => entry(this.Controller)) { IsBackground = true };
-            this.thread.SetApartmentState(ApartmentState.STA);
-            this.thread.Start();
+            windowJobs.Add(() =>
+            {
+                try
+                {
+                    entry(this.Controller);
+                }
+                finally
+                {
+                    this.ended.Set();
+                }
+            });
             WaitFor(() => this.Form != null && this.Form.IsHandleCreated);
         }
 
@@ -70,6 +85,21 @@ namespace CaltaTor.MicomTool.Update.Tests.Support
             }
         }
 
+        private static BlockingCollection<Action> startWindowThread()
+        {
+            var jobs = new BlockingCollection<Action>();
+            var thread = new Thread(() =>
+            {
+                foreach (Action job in jobs.GetConsumingEnumerable())
+                {
+                    job();
+                }
+            }) { IsBackground = true };
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+            return jobs;
+        }
+
         public T Get<T>(Func<T> query)
         {
             return (T)this.Form.Invoke(query);
@@ -100,12 +130,13 @@ namespace CaltaTor.MicomTool.Update.Tests.Support
         }
 
         /// <summary>
-        /// Clicks an element whose handler opens a dialog, answers the dialog and returns its text.
+        /// Clicks an element of the main area whose handler opens a dialog, answers the dialog and
+        /// returns its text.
         /// </summary>
-        public string ClickAndAnswer(string id, DialogResult result, bool menu = false)
+        public string ClickAndAnswer(string id, DialogResult result, params string[] texts)
         {
-            this.Form.BeginInvoke((Action)(() => this.Element(id, menu).RaiseEvent("onclick")));
-            return this.Answer(result);
+            this.Form.BeginInvoke((Action)(() => this.Element(id).RaiseEvent("onclick")));
+            return this.Answer(result, texts);
         }
 
         /// <summary>
@@ -118,9 +149,10 @@ namespace CaltaTor.MicomTool.Update.Tests.Support
         }
 
         /// <summary>
-        /// Waits for a dialog other than the progress dialogs, answers it and returns its text.
+        /// Waits for a dialog other than the progress dialogs, fills its text boxes from the top
+        /// with the texts, answers it and returns its text.
         /// </summary>
-        public string Answer(DialogResult result)
+        public string Answer(DialogResult result, params string[] texts)
         {
             Form dialog = null;
             WaitFor(() => (dialog = this.Get(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal
@@ -131,6 +163,11 @@ namespace CaltaTor.MicomTool.Update.Tests.Support
                 FieldInfo message = dialog.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
                 string text = dialog.Text + "\n" + (message != null ? message.GetValue(dialog)
                     : string.Join("\n", dialog.Controls.Cast<Control>().Select(c => c.Text)));
+                TextBox[] boxes = dialog.Controls.OfType<TextBox>().OrderBy(b => b.Top).ToArray();
+                for (int i = 0; i < texts.Length; i++)
+                {
+                    boxes[i].Text = texts[i];
+                }
                 dialog.DialogResult = result;
                 return text;
             });
@@ -138,10 +175,10 @@ namespace CaltaTor.MicomTool.Update.Tests.Support
 
         public void Dispose()
         {
-            if (this.thread.IsAlive)
+            if (!this.ended.WaitOne(0))
             {
                 this.Do(() => this.Form.Close());
-                this.thread.Join(TimeSpan.FromSeconds(30));
+                this.ended.WaitOne(TimeSpan.FromSeconds(30));
             }
             foreach (KeyValuePair<FieldInfo, object> handler in this.handlers)
             {
