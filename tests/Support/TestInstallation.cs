@@ -26,6 +26,11 @@ namespace CaltaTor.MicomTool.Update.Tests.Support
         public static readonly string InstallInfo;
 
         /// <summary>
+        /// The log of what the stand-in help viewer and web browser were asked to open.
+        /// </summary>
+        public static readonly string Opened = Path.Combine(Root, "opened.log");
+
+        /// <summary>
         /// The checkout, which holds the stand-ins.
         /// </summary>
         public static readonly string RepositoryRoot = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(typeof(TestInstallation).Assembly.Location), "..", "..", ".."));
@@ -40,10 +45,17 @@ namespace CaltaTor.MicomTool.Update.Tests.Support
 
         static TestInstallation()
         {
+            // The test host finds assemblies by relative paths: xunit's assertions are loaded
+            // before the working directory changes.
+            GC.KeepAlive(typeof(Assert));
             Directory.CreateDirectory(Root);
             Environment.CurrentDirectory = Root;
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(Root, "local"));
             Environment.SetEnvironmentVariable("MONO_BROWSER_ENGINE", "webkit");
+            // The help viewer and the web browser are the stand-ins, which record what they open.
+            Environment.SetEnvironmentVariable("PATH", Path.Combine(RepositoryRoot, "stubs", "bin") + ":" + Environment.GetEnvironmentVariable("PATH"));
+            Environment.SetEnvironmentVariable("MONO_HELP_VIEWER", Path.Combine(RepositoryRoot, "stubs", "bin", "help-viewer"));
+            Environment.SetEnvironmentVariable("STAND_IN_OPENED", Opened);
             // The program reaches the stand-in vendor server through the proxy, which Mono reads once.
             Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + VendorServer.Port);
 
@@ -123,10 +135,19 @@ namespace CaltaTor.MicomTool.Update.Tests.Support
 namespace CaltaTor.MicomTool.Update.Tests.Support
 {
     [CollectionDefinition(TestInstallation.COLLECTION)]
-    public class TestInstallationCollection : ICollectionFixture<TestInstallationCollection.Cleaner>
+    public class TestInstallationCollection : ICollectionFixture<TestInstallationCollection.Fixture>
     {
-        public class Cleaner : IDisposable
+        /// <summary>
+        /// Lays out the installation before any test class of the collection is compiled, since
+        /// Mono may read the library's installation as soon as it compiles code that uses it.
+        /// </summary>
+        public class Fixture : IDisposable
         {
+            public Fixture()
+            {
+                TestInstallation.Reset();
+            }
+
             public void Dispose()
             {
                 TestInstallation.Clean();

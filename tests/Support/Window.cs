@@ -130,16 +130,6 @@ namespace CaltaTor.MicomTool.Update.Tests.Support
         }
 
         /// <summary>
-        /// Clicks an element of the main area whose handler opens a dialog, answers the dialog and
-        /// returns its text.
-        /// </summary>
-        public string ClickAndAnswer(string id, DialogResult result, params string[] texts)
-        {
-            this.Form.BeginInvoke((Action)(() => this.Element(id).RaiseEvent("onclick")));
-            return this.Answer(result, texts);
-        }
-
-        /// <summary>
         /// Waits until the main area holds the text and the checking dialog is gone, as a user would.
         /// </summary>
         public void WaitForText(string text)
@@ -149,14 +139,23 @@ namespace CaltaTor.MicomTool.Update.Tests.Support
         }
 
         /// <summary>
+        /// Waits for a dialog other than the progress dialogs.
+        /// </summary>
+        public Form Dialog()
+        {
+            Form dialog = null;
+            WaitFor(() => (dialog = this.Get(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal
+                && !(f is FormCheckingUpdates) && !(f is FormUpdateProgress)))) != null);
+            return dialog;
+        }
+
+        /// <summary>
         /// Waits for a dialog other than the progress dialogs, fills its text boxes from the top
         /// with the texts, answers it and returns its text.
         /// </summary>
         public string Answer(DialogResult result, params string[] texts)
         {
-            Form dialog = null;
-            WaitFor(() => (dialog = this.Get(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal
-                && !(f is FormCheckingUpdates) && !(f is FormUpdateProgress)))) != null);
+            Form dialog = this.Dialog();
             return this.Get(() =>
             {
                 // Mono's message box keeps its text in a field rather than in a control.
@@ -170,6 +169,33 @@ namespace CaltaTor.MicomTool.Update.Tests.Support
                 }
                 dialog.DialogResult = result;
                 return text;
+            });
+        }
+
+        /// <summary>
+        /// Clicks an element of the main area whose handler opens a dialog, answers the dialog and
+        /// returns its text.
+        /// </summary>
+        public string ClickAndAnswer(string id, DialogResult result, params string[] texts)
+        {
+            this.Form.BeginInvoke((Action)(() => this.Element(id).RaiseEvent("onclick")));
+            return this.Answer(result, texts);
+        }
+
+        /// <summary>
+        /// Clicks an element of the main area that opens the folder dialog, and chooses the folder.
+        /// </summary>
+        public void ClickAndChooseFolder(string id, string folder)
+        {
+            this.Form.BeginInvoke((Action)(() => this.Element(id).RaiseEvent("onclick")));
+            Form dialog = this.Dialog();
+            this.Do(() =>
+            {
+                // Mono's folder dialog keeps the choice of its tree of folders in the dialog object.
+                Control tree = dialog.Controls.Cast<Control>().Single(c => c.GetType().Name == "FolderBrowserTreeView");
+                object browser = tree.GetType().GetField("parentDialog", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(tree);
+                typeof(FolderBrowserDialog).GetField("selectedPath", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(browser, folder);
+                dialog.DialogResult = DialogResult.OK;
             });
         }
 

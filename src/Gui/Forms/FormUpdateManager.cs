@@ -214,7 +214,8 @@ namespace CaltaTor.MicomTool.Update.Gui.Forms
 
         private void handleNotifyIconClick(object sender, EventArgs e)
         {
-            this.ShowInTaskbar = true;
+            // ShowInTaskbar stays as it is: changing it would create the window again, and the
+            // pages with it.
             this.WindowState = FormWindowState.Normal;
             this.ShowingForeground(this, EventArgs.Empty);
         }
