@@ -25,6 +25,9 @@ namespace CaltaTor.MicomTool.Update
                     case LaunchOption.ResumeInstallation:
                         controller.InstallSuspendedUpdates();
                         break;
+                    case LaunchOption.PrivilegedInstallation:
+                        new PrivilegedInstallServer().Run(arguments.ClientSddl);
+                        break;
                     default:
                         controller.CheckForUpdates(arguments.Device);
                         break;

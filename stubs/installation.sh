@@ -8,6 +8,8 @@
 #                        since Mono gives no Common Program Files folder)
 #   local/               the per-user data folder (XDG_DATA_HOME), with UpdateBaseUri pointing at the server
 #   vendor/              what the stand-in vendor server serves: the catalog and the packages
+#   signing/, config/    the test root and publisher the packages are signed with, and the certificate
+#                        store (Mono's, under XDG_CONFIG_HOME) that trusts the root
 #   opened.log           what the stand-in help viewer and web browser were asked to open
 set -euo pipefail
 repo=$(cd "$(dirname "$0")/.." && pwd)
@@ -35,9 +37,20 @@ if [ ! -f "$home/vendor/updateCollection2.xml" ]; then
     done
     printf 'http://updates.vendor.example/' > "$home/local/CaltaTor CubeSuite+/UpdateManager/UpdateBaseUri"
 
-    # The packages are the stand-in installer under the names it reads what to install from.
+    # The packages are the stand-in installer under the names it reads what to install from, signed
+    # by a publisher of the organisation that TrustedInstaller.xml trusts, under a test root that
+    # the stand-in's own certificate store (config/, see below) trusts.
+    mkdir -p "$home/signing" && cd "$home/signing"
+    openssl req -x509 -newkey rsa:2048 -nodes -keyout root.key -out root.crt -days 3650 -subj "/CN=Stand-in Root" \
+        -addext basicConstraints=critical,CA:TRUE -addext keyUsage=critical,keyCertSign 2>/dev/null
+    openssl req -newkey rsa:2048 -nodes -keyout leaf.key -out leaf.csr -subj "/O=CaltaTor/CN=Stand-in Publisher" 2>/dev/null
+    echo "extendedKeyUsage=codeSigning" > leaf.ext
+    openssl x509 -req -in leaf.csr -CA root.crt -CAkey root.key -CAcreateserial -out leaf.crt -days 3650 -extfile leaf.ext 2>/dev/null
+    osslsigncode sign -certs leaf.crt -key leaf.key -in "$home/build/installer/installer.exe" -out installer.exe > /dev/null
+    XDG_CONFIG_HOME="$home/config" certmgr -add -c Trust root.crt > /dev/null
+    cd - > /dev/null
     for package in DevTool__2.0 DeviceData__1.1 DeviceData__1.2 Compiler__3.0; do
-        cp "$home/build/installer/installer.exe" "$home/vendor/packages/$package.exe"
+        cp "$home/signing/installer.exe" "$home/vendor/packages/$package.exe"
     done
     entry() { # id title category condition-product baseline package [extra]
         local file="$home/vendor/packages/$6.exe" hash
@@ -79,7 +92,10 @@ if ! (exec 3<>"/dev/tcp/127.0.0.1/$port") 2>/dev/null; then
 fi
 
 cd "$home/work"
-export MONO_IOMAP=all MONO_BROWSER_ENGINE=webkit XDG_DATA_HOME="$home/local" http_proxy="http://127.0.0.1:$port"
+# MONO_PATH: the program starts its privileged copy by the installed path, whose backslash Mono
+# keeps when it takes the program's folder.
+export MONO_IOMAP=all MONO_BROWSER_ENGINE=webkit MONO_PATH="$root/CS+" http_proxy="http://127.0.0.1:$port"
+export XDG_DATA_HOME="$home/local" XDG_CONFIG_HOME="$home/config"
 export PATH="$repo/stubs/bin:$PATH" MONO_HELP_VIEWER="$repo/stubs/bin/help-viewer" STAND_IN_OPENED="$home/opened.log"
 if [ -z "${DISPLAY:-}" ]; then
     exec xvfb-run -a -s "-screen 0 1024x768x24" mono "$root/CS+/UpdateManager.exe" "$@"

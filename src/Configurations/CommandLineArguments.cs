@@ -172,10 +172,11 @@ namespace CaltaTor.MicomTool.Update.Configurations
         {
 			get
 			{
-				// Adds the current user's SID string, for example "-privileged S-1-5-21-...". The
-				// parser stores it in ClientSddl.
-				return ARGUMENT_PRIVILEGED_INSTALLATION + " " 
-					+ System.Security.Principal.WindowsIdentity.GetCurrent().User.Value;
+				// Adds the current user's account, for example "-privileged "DOMAIN\user"", which
+				// the privileged server lets alone call it. The parser stores it in ClientSddl. (The
+				// user's SID is not available in Mono.)
+				return ARGUMENT_PRIVILEGED_INSTALLATION + " \"" 
+					+ System.Security.Principal.WindowsIdentity.GetCurrent().Name + "\"";
 			}
         }
 

@@ -7,7 +7,6 @@ using System.Reflection;
 using System.Runtime.Remoting;
 using System.Runtime.Remoting.Channels;
 using System.Runtime.Remoting.Channels.Ipc;
-using System.Security.AccessControl;
 using System.Security.Principal;
 using System.Threading;
 using CaltaTor.MicomTool.Update.Configurations;
@@ -94,7 +93,8 @@ namespace CaltaTor.MicomTool.Update.Controller {
             // a second time would make ChannelServices throw.
             if (server == null) {
                 // Registers the service for privileged installation.
-                clientChannel = new IpcClientChannel(REQUEST_CHANNEL_NAME, null);
+                // The binary formatter is the channel's default; Mono needs the provider given.
+                clientChannel = new IpcClientChannel(REQUEST_CHANNEL_NAME, new BinaryClientFormatterSinkProvider());
                 ChannelServices.RegisterChannel(clientChannel, false);
                 // This creates only a proxy; no connection is made until the first call, so an
                 // absent server shows up as a RemotingException at RequestInstall or RequestExit
@@ -104,16 +104,18 @@ namespace CaltaTor.MicomTool.Update.Controller {
                 // Registers the service for receiving notifications from the server.
                 IDictionary serverProperties = new Hashtable();
                 serverProperties["portName"] = RESPONSE_CHANNEL_NAME;
-                // Only local authenticated users may call back into this process. The Deny entry
-                // for network logons is added before the Allow entry so it takes precedence.
-                DiscretionaryAcl dacl = new DiscretionaryAcl(false, false, 2);
-                dacl.AddAccess(AccessControlType.Deny, new SecurityIdentifier(WellKnownSidType.NetworkSid, null), -1, InheritanceFlags.None, PropagationFlags.None);
-                dacl.AddAccess(AccessControlType.Allow, new SecurityIdentifier(WellKnownSidType.AuthenticatedUserSid, null), -1, InheritanceFlags.None, PropagationFlags.None);
-                CommonSecurityDescriptor securityDescriptor = new CommonSecurityDescriptor(false, false, ControlFlags.OwnerDefaulted | ControlFlags.GroupDefaulted | ControlFlags.DiscretionaryAclPresent, null, null, null, dacl);
+                // Only authenticated users may call back into this process. The channel's own
+                // property says so; the constructor taking a security descriptor does not exist in
+                // Mono.
+                serverProperties["authorizedGroup"] = new SecurityIdentifier(WellKnownSidType.AuthenticatedUserSid, null).Translate(typeof(NTAccount)).Value;
                 // The response service type must be registered before the server channel starts
                 // listening, so no incoming notice arrives for an unregistered URI.
-                RemotingConfiguration.RegisterWellKnownServiceType(typeof(PrivilegedInstallClient), RESPONSE_RELATIVE_URI, WellKnownObjectMode.Singleton);
-                serverChannel = new IpcServerChannel(serverProperties, null, securityDescriptor);
+                // It is registered once a process: a later Start would register it again, which
+                // Mono refuses.
+                if (RemotingConfiguration.GetRegisteredWellKnownServiceTypes().Length == 0) {
+                    RemotingConfiguration.RegisterWellKnownServiceType(typeof(PrivilegedInstallClient), RESPONSE_RELATIVE_URI, WellKnownObjectMode.Singleton);
+                }
+                serverChannel = new IpcServerChannel(serverProperties, null);
                 ChannelServices.RegisterChannel(serverChannel, false);
 
                 // Gets ready to synchronize events.

@@ -672,11 +672,6 @@ namespace CaltaTor.MicomTool.Update.Entity
         /// </summary>
         public void AbortDownload()
         {
-            if (this.webAccess != null)
-            {
-                throw new InvalidOperationException();
-            }
-
             // Succeed means the download has finished, so the abort passes on to the installation,
             // which changes only a waiting install. InProcess cancels the transfer and then shares
             // the Waiting bookkeeping. Any other state is left as it is.
@@ -712,11 +707,6 @@ namespace CaltaTor.MicomTool.Update.Entity
         /// <param name="inlineMessage">Specify a string for UpdateEntity.InlineMessage initial value when the timeout occurred in an authentication for the proxy server.</param>
         public void AbortDownloadByProxyAuthenticationFailure(string messageBody, string messageTitle, string inlineMessage)
         {
-            if (this.webAccess != null)
-            {
-                throw new InvalidOperationException();
-            }
-
             // The two states end differently here. InProcess becomes Failed with the caller's
             // messages, while Waiting becomes Aborted with the fixed proxy authentication message.
             switch (this.downloadState)

@@ -13,14 +13,23 @@ namespace CaltaTor.MicomTool.Update.Tests.Support
         private readonly StringBuilder entries = new StringBuilder();
 
         /// <summary>
-        /// Adds an update whose condition holds; <paramref name="extra"/> is more XML of the entry.
+        /// Adds an update; <paramref name="extra"/> is more XML of the entry, and without a
+        /// condition the update applies.
         /// </summary>
-        public Catalog Add(string id, string title, string category, int size, string extra = "")
+        public Catalog Add(string id, string title, string category, int size, string extra = "", string condition = "<UpdateCondition xsi:type=\"UpdateAndCondition\"><Conditions /></UpdateCondition>")
         {
             this.entries.Append("<UpdateEntity><Id>" + id + "</Id><Title>" + title + "</Title><Category>" + category
-                + "</Category><Size>" + size + "</Size>" + extra
-                + "<UpdateCondition xsi:type=\"UpdateAndCondition\"><Conditions /></UpdateCondition></UpdateEntity>");
+                + "</Category><Size>" + size + "</Size>" + extra + condition + "</UpdateEntity>");
             return this;
+        }
+
+        /// <summary>
+        /// The condition that the installed version of the product is older than the version.
+        /// </summary>
+        public static string OlderThan(string product, string version)
+        {
+            return "<UpdateCondition xsi:type=\"InstalledProductVersionCondition\"><ArithmeticComparisons>LessThan</ArithmeticComparisons><TargetProductName>"
+                + product + "</TargetProductName><BaselineVersionString>" + version + "</BaselineVersionString></UpdateCondition>";
         }
 
         public static string Device(string nickname)

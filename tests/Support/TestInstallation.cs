@@ -51,11 +51,16 @@ namespace CaltaTor.MicomTool.Update.Tests.Support
             Directory.CreateDirectory(Root);
             Environment.CurrentDirectory = Root;
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(Root, "local"));
+            // Mono keeps the user's certificate stores there: the test root is trusted for this run only.
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Root, "config"));
             Environment.SetEnvironmentVariable("MONO_BROWSER_ENGINE", "webkit");
             // The help viewer and the web browser are the stand-ins, which record what they open.
             Environment.SetEnvironmentVariable("PATH", Path.Combine(RepositoryRoot, "stubs", "bin") + ":" + Environment.GetEnvironmentVariable("PATH"));
             Environment.SetEnvironmentVariable("MONO_HELP_VIEWER", Path.Combine(RepositoryRoot, "stubs", "bin", "help-viewer"));
             Environment.SetEnvironmentVariable("STAND_IN_OPENED", Opened);
+            // The program starts its privileged copy by the installed path, whose backslash Mono
+            // keeps when it takes the program's folder: the installed assemblies are on MONO_PATH.
+            Environment.SetEnvironmentVariable("MONO_PATH", Path.GetDirectoryName(typeof(TestInstallation).Assembly.Location));
             // The program reaches the stand-in vendor server through the proxy, which Mono reads once.
             Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + VendorServer.Port);
 

@@ -203,6 +203,14 @@ namespace CaltaTor.MicomTool.Update.Tests.Support
         {
             if (!this.ended.WaitOne(0))
             {
+                // A dialog that a failed test left open is closed first.
+                this.Do(() =>
+                {
+                    foreach (Form dialog in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToArray())
+                    {
+                        dialog.DialogResult = DialogResult.Cancel;
+                    }
+                });
                 this.Do(() => this.Form.Close());
                 this.ended.WaitOne(TimeSpan.FromSeconds(30));
             }
