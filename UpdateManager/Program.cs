@@ -24,6 +24,10 @@ namespace CaltaTor.MicomTool.Update
                         break;
                     case LaunchOption.ResumeInstallation:
                         controller.InstallSuspendedUpdates();
+                        if (arguments.NeedsRestartPendingTool)
+                        {
+                            PendingTool.Restart();
+                        }
                         break;
                     case LaunchOption.PrivilegedInstallation:
                         new PrivilegedInstallServer().Run(arguments.ClientSddl);

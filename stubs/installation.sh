@@ -1,7 +1,8 @@
 #!/usr/bin/env bash
 # Stand-in for the suite's installation. Lays out, in $UPDATE_MANAGER_HOME (default ./stand-in),
 # what the update manager reads of an installed suite, starts the stand-in vendor server for it,
-# and starts the update manager from it with the given arguments (e.g. -bg, -microcontrollers R5F100LE).
+# and starts the update manager from it with the given arguments (e.g. -bg, -microcontrollers R5F100LE),
+# or, with --example first, the example of the suite's tool (examples/SuiteTool).
 #
 #   root/CS+/            the built UpdateManager.exe, UpdateLib.dll, html/ and the browser engine stand-in
 #   work/CaltaTor CubeSuite+/InstallInfo/   the install information (the working directory's suite folder,
@@ -20,6 +21,9 @@ suite="$home/work/CaltaTor CubeSuite+"
 
 if [ ! -f "$home/vendor/updateCollection2.xml" ]; then
     dotnet build -nologo -v q -c Release -o "$root/CS+" "$repo/UpdateManager/UpdateManager.csproj"
+    dotnet build -nologo -v q -c Release -o "$root/CS+" "$repo/UpdateManagerUpdater/UpdateManagerUpdater.csproj"
+    dotnet build -nologo -v q -c Release "$repo/examples/SuiteTool/SuiteTool.csproj"
+    mkdir -p "$home/build/example" && cp "$repo/examples/SuiteTool/bin/Release/net48/SuiteTool.exe" "$home/build/example/"
     dotnet build -nologo -v q -c Release -o "$root/CS+" "$repo/stubs/mono-webkit/mono-webkit.csproj"
     dotnet build -nologo -v q -c Release -o "$home/build/installer" "$repo/stubs/installer/installer.csproj"
     mkdir -p "$root/CS+/CC/Help" && echo "Update Manager help" > "$root/CS+/CC/Help/UpdateManager.chm"
@@ -97,7 +101,13 @@ cd "$home/work"
 export MONO_IOMAP=all MONO_BROWSER_ENGINE=webkit MONO_PATH="$root/CS+" http_proxy="http://127.0.0.1:$port"
 export XDG_DATA_HOME="$home/local" XDG_CONFIG_HOME="$home/config"
 export PATH="$repo/stubs/bin:$PATH" MONO_HELP_VIEWER="$repo/stubs/bin/help-viewer" STAND_IN_OPENED="$home/opened.log"
-if [ -z "${DISPLAY:-}" ]; then
-    exec xvfb-run -a -s "-screen 0 1024x768x24" mono "$root/CS+/UpdateManager.exe" "$@"
+program="$root/CS+/UpdateManager.exe"
+if [ "${1:-}" = "--example" ]; then
+    # The example of the suite's tool, in the same installation: check, check-background, options, close.
+    program="$home/build/example/SuiteTool.exe"
+    shift
 fi
-exec mono "$root/CS+/UpdateManager.exe" "$@"
+if [ -z "${DISPLAY:-}" ]; then
+    exec xvfb-run -a -s "-screen 0 1024x768x24" mono "$program" "$@"
+fi
+exec mono "$program" "$@"

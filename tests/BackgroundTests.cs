@@ -48,7 +48,7 @@ namespace CaltaTor.MicomTool.Update.Tests
             {
                 window.WaitForText("Tool 2.0");
                 window.Form.BeginInvoke((Action)(() => window.Element("aChangeOption", true).RaiseEvent("onclick")));
-                Form options = window.Dialog();
+                Form options = Window.Dialog();
                 window.Do(() =>
                 {
                     // The first row is the category of the tool.

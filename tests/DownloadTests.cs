@@ -60,7 +60,7 @@ namespace CaltaTor.MicomTool.Update.Tests
             Publish(new Catalog().Add("A", "Update A", "MicomTool", 10));
             using (var window = Window.Foreground())
             {
-                Assert.Contains("updates.vendor.example", window.Answer(DialogResult.Cancel));
+                Assert.Contains("updates.vendor.example", Window.Answer(DialogResult.Cancel));
                 window.WaitForText(LibraryMessage.GetMessageBody(LibraryMessageNumbers.WebExceptionProxyAuthenticationCancel, "updates.vendor.example"));
 
                 window.ClickAndAnswer("inputRetry", DialogResult.OK, "user", "secret");

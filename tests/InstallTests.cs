@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -8,7 +7,6 @@ using CaltaTor.MicomTool.Update.Entity;
 using CaltaTor.MicomTool.Update.Gui.Forms;
 using CaltaTor.MicomTool.Update.Messaging;
 using CaltaTor.MicomTool.Update.Tests.Support;
-using Mono.Unix.Native;
 using Xunit;
 
 namespace CaltaTor.MicomTool.Update.Tests
@@ -94,25 +92,12 @@ namespace CaltaTor.MicomTool.Update.Tests
         public void ARunningToolOfTheSuiteSuspendsTheInstallItBlocks()
         {
             DownloadTests.Publish(new Catalog().Add("DEVTOOL", "Development tool 2.0", "MicomTool", 7, Package("DevTool__2.0", Installers.Signed())));
-            string tools = Path.Combine(TestInstallation.RepositoryRoot, "tests", "bin", "Tools");
-            Directory.CreateDirectory(tools);
-            File.Copy("/bin/sleep", Path.Combine(tools, "tool"), true);
-            Syscall.chmod(Path.Combine(tools, "tool"), FilePermissions.ACCESSPERMS);
-            Process tool = Process.Start(new ProcessStartInfo(Path.Combine(tools, "tool"), "60") { UseShellExecute = false });
-            try
+            using (new SuiteTool())
+            using (var window = Install())
             {
-                using (var window = Install())
-                {
-                    Window.WaitFor(() => window.Text("spanSuspended") == "1");
-                    Assert.Contains(LibraryMessage.GetInlineMessage(LibraryMessageNumbers.InstallSuspended), window.Text("dlSuspended"));
-                    Assert.Equal("DEVTOOL", LastExecutedUpdateEntityCollection.Load().SuspendedInstallation.Single().Id);
-                }
-            }
-            finally
-            {
-                tool.Kill();
-                tool.WaitForExit();
-                Directory.Delete(tools, true);
+                Window.WaitFor(() => window.Text("spanSuspended") == "1");
+                Assert.Contains(LibraryMessage.GetInlineMessage(LibraryMessageNumbers.InstallSuspended), window.Text("dlSuspended"));
+                Assert.Equal("DEVTOOL", LastExecutedUpdateEntityCollection.Load().SuspendedInstallation.Single().Id);
             }
         }
 

@@ -1,5 +1,9 @@
 using System;
+using System.ComponentModel;
+using System.Diagnostics;
 using System.IO;
+using CaltaTor.MicomTool.Update.Gui;
+using CaltaTor.MicomTool.Update.Messaging;
 
 namespace CaltaTor.MicomTool.Update.Configurations
 {
@@ -24,6 +28,29 @@ namespace CaltaTor.MicomTool.Update.Configurations
         public static void Save(string fileName, string arguments)
         {
             Serializer.Save(filePath, new PendingTool { FileName = fileName, Arguments = arguments });
+        }
+
+        /// <summary>
+        /// Starts the saved tool again, once.
+        /// </summary>
+        /// <exception cref="CaltaTor.MicomTool.Update.FileReadException">The file cannot be read.</exception>
+        /// <exception cref="CaltaTor.MicomTool.Update.FileModifyException">The file cannot be written.</exception>
+        public static void Restart()
+        {
+            PendingTool tool = (PendingTool)Serializer.Load(filePath, typeof(PendingTool));
+            if (string.IsNullOrEmpty(tool.FileName))
+            {
+                return;
+            }
+            Serializer.Save(filePath, new PendingTool());
+            try
+            {
+                Process.Start(tool.FileName, tool.Arguments);
+            }
+            catch (Win32Exception)
+            {
+                GuiController.ShowErrorMessage(LibraryMessage.GetMessageBody(LibraryMessageNumbers.FailedToRestart, tool.FileName), LibraryMessage.GetMessageTitle(LibraryMessageNumbers.FailedToRestart));
+            }
         }
     }
 }

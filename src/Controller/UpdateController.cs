@@ -233,7 +233,7 @@ namespace CaltaTor.MicomTool.Update.Controller
         /// <summary>
         /// アドオン開発環境標準パッケージ_(Update Manager)_オプション画面でを開きます。
         /// </summary>
-        internal void OpenUpdateManagerOption()
+        public void OpenUpdateManagerOption()
         {
             if ( false == UpdateManagerEnvironment.IsInstalled )
             {

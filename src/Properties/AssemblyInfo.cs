@@ -6,4 +6,5 @@ using System.Runtime.CompilerServices;
 [assembly: AssemblyCopyright("Copyright (C) CaltaTor")]
 [assembly: AssemblyVersion("1.0.0.0")]
 [assembly: InternalsVisibleTo("UpdateManager")]
+[assembly: InternalsVisibleTo("UpdateManagerUpdater")]
 [assembly: InternalsVisibleTo("UpdateLib.Tests")]

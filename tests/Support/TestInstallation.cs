@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Runtime.CompilerServices;
 using CaltaTor.MicomTool.Update.Configurations;
 using Mono.Unix.Native;
@@ -110,8 +111,9 @@ namespace CaltaTor.MicomTool.Update.Tests.Support
         }
 
         /// <summary>
-        /// Empties the data folders, so that a test starts from no saved state, but for the override
-        /// file UpdateBaseUri that points the program at the stand-in vendor server.
+        /// Empties the data folders and removes the installed products, so that a test starts from no
+        /// saved state, but for the override file UpdateBaseUri that points the program at the
+        /// stand-in vendor server.
         /// </summary>
         public static void Reset()
         {
@@ -124,6 +126,10 @@ namespace CaltaTor.MicomTool.Update.Tests.Support
                 Directory.CreateDirectory(folder);
             }
             File.WriteAllText(Path.Combine(LocalData, "UpdateBaseUri"), "http://updates.vendor.example/");
+            foreach (string product in Directory.GetFiles(InstallInfo, "*.xml").Where(p => !p.EndsWith("(CS+ Update Manager).xml")))
+            {
+                File.Delete(product);
+            }
         }
 
         /// <summary>

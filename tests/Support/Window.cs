@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using CaltaTor.MicomTool.Update.Controller;
 using CaltaTor.MicomTool.Update.Entity;
@@ -141,11 +142,11 @@ namespace CaltaTor.MicomTool.Update.Tests.Support
         /// <summary>
         /// Waits for a dialog other than the progress dialogs.
         /// </summary>
-        public Form Dialog()
+        public static Form Dialog()
         {
             Form dialog = null;
-            WaitFor(() => (dialog = this.Get(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal
-                && !(f is FormCheckingUpdates) && !(f is FormUpdateProgress)))) != null);
+            WaitFor(() => (dialog = Application.OpenForms.Cast<Form>().ToArray().FirstOrDefault(f => f.Modal
+                && !(f is FormCheckingUpdates) && !(f is FormUpdateProgress))) != null);
             return dialog;
         }
 
@@ -153,10 +154,10 @@ namespace CaltaTor.MicomTool.Update.Tests.Support
         /// Waits for a dialog other than the progress dialogs, fills its text boxes from the top
         /// with the texts, answers it and returns its text.
         /// </summary>
-        public string Answer(DialogResult result, params string[] texts)
+        public static string Answer(DialogResult result, params string[] texts)
         {
-            Form dialog = this.Dialog();
-            return this.Get(() =>
+            Form dialog = Dialog();
+            return (string)dialog.Invoke((Func<string>)(() =>
             {
                 // Mono's message box keeps its text in a field rather than in a control.
                 FieldInfo message = dialog.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
@@ -169,7 +170,28 @@ namespace CaltaTor.MicomTool.Update.Tests.Support
                 }
                 dialog.DialogResult = result;
                 return text;
+            }));
+        }
+
+        /// <summary>
+        /// Runs a call of the program on the window thread, where it may open dialogs, without
+        /// waiting for it.
+        /// </summary>
+        public static Task<T> Run<T>(Func<T> call)
+        {
+            var result = new TaskCompletionSource<T>();
+            windowJobs.Add(() =>
+            {
+                try
+                {
+                    result.SetResult(call());
+                }
+                catch (Exception e)
+                {
+                    result.SetException(e);
+                }
             });
+            return result.Task;
         }
 
         /// <summary>
@@ -179,7 +201,7 @@ namespace CaltaTor.MicomTool.Update.Tests.Support
         public string ClickAndAnswer(string id, DialogResult result, params string[] texts)
         {
             this.Form.BeginInvoke((Action)(() => this.Element(id).RaiseEvent("onclick")));
-            return this.Answer(result, texts);
+            return Answer(result, texts);
         }
 
         /// <summary>
@@ -188,7 +210,7 @@ namespace CaltaTor.MicomTool.Update.Tests.Support
         public void ClickAndChooseFolder(string id, string folder)
         {
             this.Form.BeginInvoke((Action)(() => this.Element(id).RaiseEvent("onclick")));
-            Form dialog = this.Dialog();
+            Form dialog = Dialog();
             this.Do(() =>
             {
                 // Mono's folder dialog keeps the choice of its tree of folders in the dialog object.
