@@ -56,12 +56,9 @@ namespace CaltaTor.MicomTool.Update
         {
             try
             {
-                using (Process installer = Process.Start(new ProcessStartInfo(path, Installer.SILENT_INSTALL_ARGUMENTS) { UseShellExecute = false }))
-                {
-                    installer.WaitForExit();
-                    return Installer.IsSuccessful(installer.ExitCode) || Installer.IsRebootRequired(installer.ExitCode)
-                        ? InstallationResult.Succeed : InstallationResult.Failed;
-                }
+                int exitCode = Installer.Run(path);
+                return Installer.IsSuccessful(exitCode) || Installer.IsRebootRequired(exitCode)
+                    ? InstallationResult.Succeed : InstallationResult.Failed;
             }
             catch (Win32Exception)
             {

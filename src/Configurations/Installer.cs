@@ -1,6 +1,7 @@
 namespace CaltaTor.MicomTool.Update.Configurations
 {
     using System.Collections.ObjectModel;
+    using System.Diagnostics;
     using System.IO;
     using Win32;
 
@@ -105,6 +106,21 @@ namespace CaltaTor.MicomTool.Update.Configurations
                 }
             }
             return UpdateVerification.IsTrusted(filePath, trustedOganizationNames);
+        }
+
+        /// <summary>
+        /// Runs an installer silently and waits for it to end.
+        /// </summary>
+        /// <param name="filePath">The installer's path.</param>
+        /// <returns>The installer's exit code.</returns>
+        /// <exception cref="System.ComponentModel.Win32Exception">The installer cannot be launched.</exception>
+        internal static int Run(string filePath)
+        {
+            using (Process installer = Process.Start(new ProcessStartInfo(filePath, SILENT_INSTALL_ARGUMENTS) { UseShellExecute = false }))
+            {
+                installer.WaitForExit();
+                return installer.ExitCode;
+            }
         }
         #endregion
     }

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Concurrent;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
-using System.Diagnostics;
 using System.IO;
 using System.Runtime.Remoting;
 using System.Runtime.Remoting.Channels;
@@ -113,11 +112,7 @@ namespace CaltaTor.MicomTool.Update.Controller
                 int exitCode;
                 try
                 {
-                    using (Process installer = Process.Start(new ProcessStartInfo(path, Installer.SILENT_INSTALL_ARGUMENTS) { UseShellExecute = false }))
-                    {
-                        installer.WaitForExit();
-                        exitCode = installer.ExitCode;
-                    }
+                    exitCode = Installer.Run(path);
                 }
                 catch (Win32Exception)
                 {
