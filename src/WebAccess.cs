@@ -279,8 +279,16 @@ namespace CaltaTor.MicomTool.Update
             if (WebAccess.IsWebSite(uri))
             {
                 // Only http and https URIs reach the shell, where they open in the default
-                // browser; anything else is ignored.
-                System.Diagnostics.Process.Start(uri.ToString());
+                // browser; anything else is ignored. Mono's shell execute fails on an address, so
+                // on Unix the desktop's opener gets it.
+                if (Environment.OSVersion.Platform == PlatformID.Unix)
+                {
+                    System.Diagnostics.Process.Start("xdg-open", uri.AbsoluteUri);
+                }
+                else
+                {
+                    System.Diagnostics.Process.Start(uri.ToString());
+                }
             }
         }
 

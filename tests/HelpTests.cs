@@ -1,12 +1,15 @@
 using System.IO;
+using System.Linq;
+using System.Windows.Forms;
 using CaltaTor.MicomTool.Update.Configurations;
+using CaltaTor.MicomTool.Update.Properties;
 using CaltaTor.MicomTool.Update.Tests.Support;
 using Xunit;
 
 namespace CaltaTor.MicomTool.Update.Tests
 {
     /// <summary>
-    /// Help leaves the window for the desktop's help viewer.
+    /// Help and web links leave the window for the desktop's help viewer and web browser.
     /// </summary>
     [Collection(TestInstallation.COLLECTION)]
     public class HelpTests
@@ -15,7 +18,7 @@ namespace CaltaTor.MicomTool.Update.Tests
         {
             TestInstallation.Reset();
             File.Delete(TestInstallation.Opened);
-            new Catalog().Add("A", "Update A", "MicomTool", 10).WriteLocal();
+            new Catalog().Add("A", "Update A", "MicomTool", 10, "<DetailedInformation>https://www.vendor.example/a</DetailedInformation>").WriteLocal();
         }
 
         [Fact]
@@ -36,6 +39,19 @@ namespace CaltaTor.MicomTool.Update.Tests
             finally
             {
                 Directory.Delete(Path.GetDirectoryName(Path.GetDirectoryName(help)), true);
+            }
+        }
+
+        [Fact]
+        public void AWebLinkOpensInTheDesktopsBrowser()
+        {
+            using (var window = Window.Foreground())
+            {
+                window.WaitForText("Update A");
+                window.Do(() => window.Form.Controls.OfType<WebBrowser>().Single(b => b.Dock != DockStyle.Left).Document.GetElementsByTagName("a")
+                    .Cast<HtmlElement>().Single(a => a.InnerText == Resources.UpdateCatalogTableADetail).RaiseEvent("onclick"));
+                Window.WaitFor(() => File.Exists(TestInstallation.Opened) && File.ReadAllText(TestInstallation.Opened).Contains("https://www.vendor.example/a"));
+                Assert.True(window.Get(() => window.Form.Visible));
             }
         }
     }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Drawing;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
@@ -151,8 +152,8 @@ namespace CaltaTor.MicomTool.Update.Tests.Support
         }
 
         /// <summary>
-        /// Waits for a dialog other than the progress dialogs, fills its text boxes from the top
-        /// with the texts, answers it and returns its text.
+        /// Waits for a dialog other than the progress dialogs, types the texts as a user does, into
+        /// the box that has the focus and then each box that Tab reaches, answers it and returns its text.
         /// </summary>
         public static string Answer(DialogResult result, params string[] texts)
         {
@@ -163,10 +164,16 @@ namespace CaltaTor.MicomTool.Update.Tests.Support
                 FieldInfo message = dialog.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
                 string text = dialog.Text + "\n" + (message != null ? message.GetValue(dialog)
                     : string.Join("\n", dialog.Controls.Cast<Control>().Select(c => c.Text)));
-                TextBox[] boxes = dialog.Controls.OfType<TextBox>().OrderBy(b => b.Top).ToArray();
-                for (int i = 0; i < texts.Length; i++)
+                foreach (string typed in texts)
                 {
-                    boxes[i].Text = texts[i];
+                    // The box must be one the user sees: no other control covers its middle.
+                    Control box = dialog.ActiveControl;
+                    if (!(box is TextBox) || dialog.GetChildAtPoint(box.Location + new Size(box.Width / 2, box.Height / 2)) != box)
+                    {
+                        throw new InvalidOperationException("No visible box has the focus for \"" + typed + "\".");
+                    }
+                    box.Text = typed;
+                    dialog.SelectNextControl(box, true, true, true, true);
                 }
                 dialog.DialogResult = result;
                 return text;

@@ -12,8 +12,8 @@ namespace CaltaTor.MicomTool.Update.Configurations.Win32
     {
         private readonly Form form = new Form();
         private readonly Label labelMessage = new Label { Dock = DockStyle.Top, Height = 80 };
-        private readonly TextBox textBoxUserName = new TextBox { Dock = DockStyle.Top };
-        private readonly TextBox textBoxPassword = new TextBox { Dock = DockStyle.Top, UseSystemPasswordChar = true };
+        private readonly TextBox textBoxUserName = new TextBox { Dock = DockStyle.Top, TabIndex = 0 };
+        private readonly TextBox textBoxPassword = new TextBox { Dock = DockStyle.Top, UseSystemPasswordChar = true, TabIndex = 1 };
 
         public PromptForCredential()
         {
@@ -22,11 +22,11 @@ namespace CaltaTor.MicomTool.Update.Configurations.Win32
             this.form.MinimizeBox = false;
             this.form.ShowInTaskbar = false;
             this.form.StartPosition = FormStartPosition.CenterParent;
-            this.form.ClientSize = new Size(360, 190);
+            this.form.ClientSize = new Size(360, 230);
             this.form.Padding = new Padding(12);
             var ok = new Button { Text = "OK", DialogResult = DialogResult.OK, Dock = DockStyle.Right };
             var cancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel, Dock = DockStyle.Right };
-            var buttons = new Panel { Dock = DockStyle.Bottom, Height = 28 };
+            var buttons = new Panel { Dock = DockStyle.Bottom, Height = 28, TabIndex = 2 };
             buttons.Controls.Add(ok);
             buttons.Controls.Add(cancel);
             this.form.Controls.Add(buttons);
