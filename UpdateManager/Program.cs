@@ -2,6 +2,7 @@ using System;
 using System.Windows.Forms;
 using CaltaTor.MicomTool.Update.Configurations;
 using CaltaTor.MicomTool.Update.Controller;
+using CaltaTor.MicomTool.Update.Gui;
 
 namespace CaltaTor.MicomTool.Update
 {
@@ -26,7 +27,18 @@ namespace CaltaTor.MicomTool.Update
                         controller.InstallSuspendedUpdates();
                         if (arguments.NeedsRestartPendingTool)
                         {
-                            PendingTool.Restart();
+                            try
+                            {
+                                PendingTool.Restart();
+                            }
+                            catch (FileReadException e)
+                            {
+                                GuiController.ShowErrorMessage(e.MessageBody, e.MessageTitle);
+                            }
+                            catch (FileModifyException e)
+                            {
+                                GuiController.ShowErrorMessage(e.MessageBody, e.MessageTitle);
+                            }
                         }
                         break;
                     case LaunchOption.PrivilegedInstallation:

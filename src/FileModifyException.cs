@@ -7,17 +7,29 @@ namespace CaltaTor.MicomTool.Update
     /// </summary>
     public class FileModifyException : SystemException
     {
+        /// <summary>
+        /// Initializes a new instance of the <see cref="FileModifyException"/> class.
+        /// </summary>
         public FileModifyException()
         {
         }
 
+        /// <summary>
+        /// Initializes a new instance of the <see cref="FileModifyException"/> class with a message and the exception that caused it.
+        /// </summary>
         public FileModifyException(string message, Exception innerException)
             : base(message, innerException)
         {
         }
 
+        /// <summary>
+        /// Gets or sets the body of the message to show to the user.
+        /// </summary>
         public string MessageBody { get; set; }
 
+        /// <summary>
+        /// Gets or sets the title of the message to show to the user.
+        /// </summary>
         public string MessageTitle { get; set; }
     }
 }

@@ -1,7 +1,7 @@
 #!/usr/bin/env bash
 # Stand-in for the suite's installation. Lays out, in $UPDATE_MANAGER_HOME (default ./stand-in),
 # what the update manager reads of an installed suite, starts the stand-in vendor server for it,
-# and starts the update manager from it with the given arguments (e.g. -bg, -microcontrollers R5F100LE),
+# and starts the update manager from it with the given arguments (e.g. -bg, -microcontrollers MC100),
 # or, with --example first, the example of the suite's tool (examples/SuiteTool).
 #
 #   root/CS+/            the built UpdateManager.exe, UpdateLib.dll, html/ and the browser engine stand-in
@@ -77,10 +77,10 @@ ENTRY
         echo '<ArrayOfUpdateEntity xmlns:xsi="http://www.w3.org/2001/XMLSchema-instance">'
         entry DEVTOOL-2.0 "Development tool 2.0" MicomTool DevTool 2.0 DevTool__2.0 \
             "<DetailedInformation>https://www.vendor.example/devtool</DetailedInformation>"
-        entry DEVICE-G13-1.1 "Device data for G13" DeviceDependentInformation DeviceData 1.1 DeviceData__1.1 \
-            "<RelatedDevices><DeviceFilter><Nickname>G13</Nickname></DeviceFilter></RelatedDevices><Preconditions><string>DEVTOOL</string></Preconditions>"
-        entry DEVICE-G14-1.2 "Device data for G14" DeviceDependentInformation DeviceData 1.2 DeviceData__1.2 \
-            "<RelatedDevices><DeviceFilter><Nickname>G14</Nickname></DeviceFilter></RelatedDevices>"
+        entry DEVICE-A13-1.1 "Device data for A13" DeviceDependentInformation DeviceData 1.1 DeviceData__1.1 \
+            "<RelatedDevices><DeviceFilter><Nickname>A13</Nickname></DeviceFilter></RelatedDevices><Preconditions><string>DEVTOOL</string></Preconditions>"
+        entry DEVICE-A14-1.2 "Device data for A14" DeviceDependentInformation DeviceData 1.2 DeviceData__1.2 \
+            "<RelatedDevices><DeviceFilter><Nickname>A14</Nickname></DeviceFilter></RelatedDevices>"
         # The compiler is not installed, so this condition is false and the entry is not offered.
         entry COMPILER-3.0 "Compiler 3.0" MicomTool Compiler 3.0 Compiler__3.0
         echo '</ArrayOfUpdateEntity>'

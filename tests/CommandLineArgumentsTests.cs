@@ -8,16 +8,16 @@ namespace CaltaTor.MicomTool.Update.Tests
         [Fact]
         public void TheFirstArgumentChoosesTheLaunch()
         {
-            CommandLineArguments background = CommandLineArguments.ParseUpdateManagerArguments(new[] { "-bg", "-microcontrollers", "R5F100LE", "-product", "Board" });
+            CommandLineArguments background = CommandLineArguments.ParseUpdateManagerArguments(new[] { "-bg", "-microcontrollers", "MC100", "-product", "Board" });
             Assert.Equal(LaunchOption.Background, background.Launch);
-            Assert.Equal("R5F100LE", background.Device.MicrocontrollerName);
+            Assert.Equal("MC100", background.Device.MicrocontrollerName);
             Assert.Null(background.Device.Nickname);
             Assert.Equal("Board", background.Device.ProductName);
 
             // Device options out of order are not read.
-            CommandLineArguments foreground = CommandLineArguments.ParseUpdateManagerArguments(new[] { "-nickname", "G13", "-microcontrollers", "R5F100LE" });
+            CommandLineArguments foreground = CommandLineArguments.ParseUpdateManagerArguments(new[] { "-nickname", "A13", "-microcontrollers", "MC100" });
             Assert.Equal(LaunchOption.Foreground, foreground.Launch);
-            Assert.Equal("G13", foreground.Device.Nickname);
+            Assert.Equal("A13", foreground.Device.Nickname);
             Assert.Null(foreground.Device.MicrocontrollerName);
 
             CommandLineArguments resume = CommandLineArguments.ParseUpdateManagerArguments(CommandLineArguments.ResumeInstallationArguments.Split(' '));
@@ -42,7 +42,7 @@ namespace CaltaTor.MicomTool.Update.Tests
         [Fact]
         public void DeviceArgumentsAreQuotedAndEscaped()
         {
-            Assert.Equal("-bg -microcontrollers \"R5F 100\" -product \"say \\\"hi\\\"\" ", CommandLineArguments.GetBackgroundArguments("R5F 100", "", "say \"hi\""));
+            Assert.Equal("-bg -microcontrollers \"MC 100\" -product \"say \\\"hi\\\"\" ", CommandLineArguments.GetBackgroundArguments("MC 100", "", "say \"hi\""));
             Assert.Equal(string.Empty, CommandLineArguments.GetForegroundArguments(null, null, null));
         }
     }

@@ -22,30 +22,30 @@ namespace CaltaTor.MicomTool.Update.Tests
             AvailableDeviceFilterCollection filters = AvailableDeviceFilterCollection.Load();
             for (int i = 1; i <= 6; i++)
             {
-                filters.Add(new DeviceFilter { MicrocontrollerName = "R" + i, Nickname = "G" + i });
+                filters.Add(new DeviceFilter { MicrocontrollerName = "MC" + i, Nickname = "A" + i });
             }
             filters.Add(new DeviceFilter());
             filters.Save();
 
             AvailableDeviceFilterCollection loaded = AvailableDeviceFilterCollection.Load();
-            Assert.Equal(new[] { "R6, G6", "R5, G5", "R4, G4", "R3, G3", "R2, G2" }, loaded.Names);
-            Assert.Contains(new DeviceFilter { MicrocontrollerName = "R4", Nickname = "G4" }, loaded);
-            Assert.Equal("G3", loaded["R3, G3"].Nickname);
+            Assert.Equal(new[] { "MC6, A6", "MC5, A5", "MC4, A4", "MC3, A3", "MC2, A2" }, loaded.Names);
+            Assert.Contains(new DeviceFilter { MicrocontrollerName = "MC4", Nickname = "A4" }, loaded);
+            Assert.Equal("A3", loaded["MC3, A3"].Nickname);
         }
 
         [Fact]
         public void ADeviceFilterRelatesToDevicesThatShareItsFields()
         {
-            var device = new DeviceFilter { MicrocontrollerName = "R5F100LE", Nickname = "G13" };
-            Assert.True(device.HasRelation(new DeviceFilter { Nickname = "G13" }));
-            Assert.False(device.HasRelation(new DeviceFilter { Nickname = "G14", ProductName = "Board" }));
-            Assert.True(new DeviceFilter().HasRelation(new DeviceFilter { Nickname = "G14" }));
+            var device = new DeviceFilter { MicrocontrollerName = "MC100", Nickname = "A13" };
+            Assert.True(device.HasRelation(new DeviceFilter { Nickname = "A13" }));
+            Assert.False(device.HasRelation(new DeviceFilter { Nickname = "A14", ProductName = "Board" }));
+            Assert.True(new DeviceFilter().HasRelation(new DeviceFilter { Nickname = "A14" }));
 
             var update = new UpdateEntity();
-            update.RelatedDevices.Add(new DeviceFilter { Nickname = "G14" });
-            update.RelatedDevices.Add(new DeviceFilter { MicrocontrollerName = "R5F100LE" });
+            update.RelatedDevices.Add(new DeviceFilter { Nickname = "A14" });
+            update.RelatedDevices.Add(new DeviceFilter { MicrocontrollerName = "MC100" });
             Assert.True(update.HasRelation(device));
-            Assert.False(update.HasRelation(new DeviceFilter { MicrocontrollerName = "R5F104" }));
+            Assert.False(update.HasRelation(new DeviceFilter { MicrocontrollerName = "MC104" }));
         }
 
         [Fact]

@@ -38,22 +38,22 @@ namespace CaltaTor.MicomTool.Update.Tests
         public void ADeviceFilterOfTheMenuListsTheUpdatesForThatDevice()
         {
             AvailableDeviceFilterCollection filters = AvailableDeviceFilterCollection.Load();
-            filters.Add(new DeviceFilter { Nickname = "G13" });
+            filters.Add(new DeviceFilter { Nickname = "A13" });
             filters.Save();
-            new Catalog().Add("A", "For G13", "MicomTool", 10, Catalog.Device("G13"))
-                .Add("B", "For G14", "MicomTool", 10, Catalog.Device("G14"))
+            new Catalog().Add("A", "For A13", "MicomTool", 10, Catalog.Device("A13"))
+                .Add("B", "For A14", "MicomTool", 10, Catalog.Device("A14"))
                 .Add("C", "For all", "MicomTool", 10).WriteLocal();
             using (var window = Window.Foreground())
             {
-                window.WaitForText("For G14");
+                window.WaitForText("For A14");
                 window.Do(() => window.Element("ulUpdateSelectionSubmenu", true).GetElementsByTagName("a")[0].RaiseEvent("onclick"));
-                Window.WaitFor(() => window.Text("h1FilterName") == "G13");
-                Assert.Contains("For G13", window.Text("divMain"));
+                Window.WaitFor(() => window.Text("h1FilterName") == "A13");
+                Assert.Contains("For A13", window.Text("divMain"));
                 Assert.Contains("For all", window.Text("divMain"));
-                Assert.DoesNotContain("For G14", window.Text("divMain"));
+                Assert.DoesNotContain("For A14", window.Text("divMain"));
 
                 window.Click("aUpdateSelection.All", true);
-                window.WaitForText("For G14");
+                window.WaitForText("For A14");
             }
         }
 

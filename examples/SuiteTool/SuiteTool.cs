@@ -14,8 +14,8 @@ using CaltaTor.MicomTool.Update.Controller;
 
 internal static class SuiteTool
 {
-    private const string MICROCONTROLLER = "R5F100LE";
-    private const string NICKNAME = "G13";
+    private const string MICROCONTROLLER = "MC100";
+    private const string NICKNAME = "A13";
 
     [STAThread]
     private static void Main(string[] args)

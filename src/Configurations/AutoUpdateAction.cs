@@ -5,8 +5,17 @@ namespace CaltaTor.MicomTool.Update.Configurations
     /// </summary>
     public enum AutoUpdateAction
     {
+        /// <summary>
+        /// Neither downloads nor notifies of the updates.
+        /// </summary>
         DoNothing,
+        /// <summary>
+        /// Notifies of the updates without downloading them.
+        /// </summary>
         NotifyOnly,
+        /// <summary>
+        /// Downloads the updates and notifies of them.
+        /// </summary>
         DownloadAndNotify
     }
 }

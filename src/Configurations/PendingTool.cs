@@ -17,8 +17,14 @@ namespace CaltaTor.MicomTool.Update.Configurations
             UpdateManagerEnvironment.GetBasePath(BasePath.UpdateManagerCommonApplicationData),
             "PendingTool.xml");
 
+        /// <summary>
+        /// Gets or sets the file name of the tool that is restarted.
+        /// </summary>
         public string FileName { get; set; }
 
+        /// <summary>
+        /// Gets or sets the command-line arguments the tool is restarted with.
+        /// </summary>
         public string Arguments { get; set; }
 
         /// <summary>

@@ -68,12 +68,18 @@ namespace CaltaTor.MicomTool.Update.Controller
             }
         }
 
+        /// <summary>
+        /// Queues the installation of the installer at the specified path.
+        /// </summary>
         public void ReceiveRequestOfInstallation(string path, bool allowsAllToolsExecuting, Collection<string> exceptiveToolsPath, Collection<string> targetToolsSubfolders)
         {
             // The installation runs on the serving thread, so that the client's call returns at once.
             this.requests.Add(() => this.install(path, allowsAllToolsExecuting, exceptiveToolsPath, targetToolsSubfolders));
         }
 
+        /// <summary>
+        /// Ends the server once the installations asked for before are done.
+        /// </summary>
         public void ReceiveRequestOfTermination()
         {
             // The installations asked for before end first.
@@ -109,21 +115,20 @@ namespace CaltaTor.MicomTool.Update.Controller
             }
             else
             {
-                int exitCode;
                 try
                 {
-                    exitCode = Installer.Run(path);
+                    int exitCode = Installer.Run(path);
+                    if (Installer.IsSuccessful(exitCode) || Installer.IsRebootRequired(exitCode))
+                    {
+                        this.client.ReceiveNoticeOfCompletionOfInstallation(Installer.IsRebootRequired(exitCode));
+                        return;
+                    }
+                    messageNumber = LibraryMessageNumbers.InstallFailed;
                 }
                 catch (Win32Exception)
                 {
-                    exitCode = -1;
+                    messageNumber = LibraryMessageNumbers.FailedToLaunch;
                 }
-                if (Installer.IsSuccessful(exitCode) || Installer.IsRebootRequired(exitCode))
-                {
-                    this.client.ReceiveNoticeOfCompletionOfInstallation(Installer.IsRebootRequired(exitCode));
-                    return;
-                }
-                messageNumber = exitCode == -1 ? LibraryMessageNumbers.FailedToLaunch : LibraryMessageNumbers.InstallFailed;
                 parameters = new string[] { path };
             }
             this.client.ReceiveNoticeOfCompletionOfInstallation(state.ToString(),

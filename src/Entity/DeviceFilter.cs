@@ -8,10 +8,19 @@ namespace CaltaTor.MicomTool.Update.Entity
     [Serializable]
     public class DeviceFilter
     {
+        /// <summary>
+        /// Gets or sets the name of the microcontroller.
+        /// </summary>
         public string MicrocontrollerName { get; set; }
 
+        /// <summary>
+        /// Gets or sets the nickname of the device.
+        /// </summary>
         public string Nickname { get; set; }
 
+        /// <summary>
+        /// Gets or sets the name of the product.
+        /// </summary>
         public string ProductName { get; set; }
 
         /// <summary>
@@ -67,6 +76,9 @@ namespace CaltaTor.MicomTool.Update.Entity
             return other != null && string.Equals(this.ToString(), other.ToString(), StringComparison.Ordinal);
         }
 
+        /// <summary>
+        /// Returns a hash code made from the name of the filter.
+        /// </summary>
         public override int GetHashCode()
         {
             return this.ToString().GetHashCode();

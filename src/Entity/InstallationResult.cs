@@ -5,10 +5,25 @@ namespace CaltaTor.MicomTool.Update.Entity
     /// </summary>
     public enum InstallationResult
     {
+        /// <summary>
+        /// The installer succeeded.
+        /// </summary>
         Succeed,
+        /// <summary>
+        /// The installer was not found.
+        /// </summary>
         NotFound,
+        /// <summary>
+        /// The installer could not be started.
+        /// </summary>
         FailedToLaunch,
+        /// <summary>
+        /// The installation was aborted.
+        /// </summary>
         Aborted,
+        /// <summary>
+        /// The installer failed.
+        /// </summary>
         Failed
     }
 }

@@ -5,8 +5,17 @@ namespace CaltaTor.MicomTool.Update.Gui
     /// </summary>
     public enum ResultType
     {
+        /// <summary>
+        /// The execution succeeded.
+        /// </summary>
         Succeed,
+        /// <summary>
+        /// The execution was suspended.
+        /// </summary>
         Suspended,
+        /// <summary>
+        /// The execution failed or was aborted.
+        /// </summary>
         Failed
     }
 }

@@ -7,10 +7,19 @@ namespace CaltaTor.MicomTool.Update.Gui
     /// </summary>
     public class UpdateCatalogItem
     {
+        /// <summary>
+        /// Gets or sets the identification of the update.
+        /// </summary>
         public string Id { get; set; }
 
+        /// <summary>
+        /// Gets or sets the title of the update.
+        /// </summary>
         public string Title { get; set; }
 
+        /// <summary>
+        /// Gets or sets the category of the update.
+        /// </summary>
         public string Category { get; set; }
 
         /// <summary>
@@ -18,6 +27,9 @@ namespace CaltaTor.MicomTool.Update.Gui
         /// </summary>
         public int Size { get; set; }
 
+        /// <summary>
+        /// Gets or sets the description of the update.
+        /// </summary>
         public string Description { get; set; }
 
         /// <summary>
@@ -37,10 +49,19 @@ namespace CaltaTor.MicomTool.Update.Gui
             }
         }
 
+        /// <summary>
+        /// Gets or sets a value indicating whether the user can select the update.
+        /// </summary>
         public bool IsSelectable { get; set; }
 
+        /// <summary>
+        /// Gets or sets a value indicating whether the update is selected.
+        /// </summary>
         public bool IsSelected { get; set; }
 
+        /// <summary>
+        /// Gets or sets a value indicating whether the item is hidden from the table.
+        /// </summary>
         public bool IsHidden { get; set; }
     }
 }

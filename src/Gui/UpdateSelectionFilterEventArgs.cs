@@ -7,6 +7,9 @@ namespace CaltaTor.MicomTool.Update.Gui
     /// </summary>
     public class UpdateSelectionFilterEventArgs : EventArgs
     {
+        /// <summary>
+        /// Gets or sets the name of the device filter; empty for all updates.
+        /// </summary>
         public string FilterName { get; set; }
     }
 }

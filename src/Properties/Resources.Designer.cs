@@ -52,6 +52,30 @@ namespace CaltaTor.MicomTool.Update.Properties {
             }
         }
 
+        internal static string ButtonCancel {
+            get {
+                return ResourceManager.GetString("ButtonCancel", resourceCulture);
+            }
+        }
+
+        internal static string ButtonNo {
+            get {
+                return ResourceManager.GetString("ButtonNo", resourceCulture);
+            }
+        }
+
+        internal static string ButtonOK {
+            get {
+                return ResourceManager.GetString("ButtonOK", resourceCulture);
+            }
+        }
+
+        internal static string ButtonYes {
+            get {
+                return ResourceManager.GetString("ButtonYes", resourceCulture);
+            }
+        }
+
         internal static string DefaultCategoryDeviceDependentInformation {
             get {
                 return ResourceManager.GetString("DefaultCategoryDeviceDependentInformation", resourceCulture);
@@ -130,6 +154,60 @@ namespace CaltaTor.MicomTool.Update.Properties {
             }
         }
 
+        internal static string FormOptionsDoNothing {
+            get {
+                return ResourceManager.GetString("FormOptionsDoNothing", resourceCulture);
+            }
+        }
+
+        internal static string FormOptionsDownloadAndNotify {
+            get {
+                return ResourceManager.GetString("FormOptionsDownloadAndNotify", resourceCulture);
+            }
+        }
+
+        internal static string FormOptionsNotifyOnly {
+            get {
+                return ResourceManager.GetString("FormOptionsNotifyOnly", resourceCulture);
+            }
+        }
+
+        internal static string FormUpdateProgressDownloaded {
+            get {
+                return ResourceManager.GetString("FormUpdateProgressDownloaded", resourceCulture);
+            }
+        }
+
+        internal static string FormUpdateProgressDownloadedTasks {
+            get {
+                return ResourceManager.GetString("FormUpdateProgressDownloadedTasks", resourceCulture);
+            }
+        }
+
+        internal static string FormUpdateProgressDownloading {
+            get {
+                return ResourceManager.GetString("FormUpdateProgressDownloading", resourceCulture);
+            }
+        }
+
+        internal static string FormUpdateProgressInstalled {
+            get {
+                return ResourceManager.GetString("FormUpdateProgressInstalled", resourceCulture);
+            }
+        }
+
+        internal static string FormUpdateProgressInstalledTasks {
+            get {
+                return ResourceManager.GetString("FormUpdateProgressInstalledTasks", resourceCulture);
+            }
+        }
+
+        internal static string FormUpdateProgressInstalling {
+            get {
+                return ResourceManager.GetString("FormUpdateProgressInstalling", resourceCulture);
+            }
+        }
+
         internal static string HistoryPageDivMain {
             get {
                 return ResourceManager.GetString("HistoryPageDivMain", resourceCulture);
@@ -199,6 +277,18 @@ namespace CaltaTor.MicomTool.Update.Properties {
         internal static string MessageBoxTitleWarning {
             get {
                 return ResourceManager.GetString("MessageBoxTitleWarning", resourceCulture);
+            }
+        }
+
+        internal static string PromptForCredentialPassword {
+            get {
+                return ResourceManager.GetString("PromptForCredentialPassword", resourceCulture);
+            }
+        }
+
+        internal static string PromptForCredentialUserName {
+            get {
+                return ResourceManager.GetString("PromptForCredentialUserName", resourceCulture);
             }
         }
 

@@ -1,3 +1,5 @@
+// Stand-in for the browser engine's DOM (part of mono-webkit, see WebBrowser.cs): the documents, elements
+// and node lists that Mono's HtmlDocument and HtmlElement call, over an HtmlAgilityPack document.
 using System;
 using System.Collections.Generic;
 using System.Linq;

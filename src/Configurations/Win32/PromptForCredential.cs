@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Security;
 using System.Windows.Forms;
+using CaltaTor.MicomTool.Update.Properties;
 
 namespace CaltaTor.MicomTool.Update.Configurations.Win32
 {
@@ -15,6 +16,9 @@ namespace CaltaTor.MicomTool.Update.Configurations.Win32
         private readonly TextBox textBoxUserName = new TextBox { Dock = DockStyle.Top, TabIndex = 0 };
         private readonly TextBox textBoxPassword = new TextBox { Dock = DockStyle.Top, UseSystemPasswordChar = true, TabIndex = 1 };
 
+        /// <summary>
+        /// Initializes a new instance of the <see cref="PromptForCredential"/> class.
+        /// </summary>
         public PromptForCredential()
         {
             this.form.FormBorderStyle = FormBorderStyle.FixedDialog;
@@ -24,16 +28,16 @@ namespace CaltaTor.MicomTool.Update.Configurations.Win32
             this.form.StartPosition = FormStartPosition.CenterParent;
             this.form.ClientSize = new Size(360, 230);
             this.form.Padding = new Padding(12);
-            var ok = new Button { Text = "OK", DialogResult = DialogResult.OK, Dock = DockStyle.Right };
-            var cancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel, Dock = DockStyle.Right };
+            var ok = new Button { Text = Resources.ButtonOK, DialogResult = DialogResult.OK, Dock = DockStyle.Right };
+            var cancel = new Button { Text = Resources.ButtonCancel, DialogResult = DialogResult.Cancel, Dock = DockStyle.Right };
             var buttons = new Panel { Dock = DockStyle.Bottom, Height = 28, TabIndex = 2 };
             buttons.Controls.Add(ok);
             buttons.Controls.Add(cancel);
             this.form.Controls.Add(buttons);
             this.form.Controls.Add(this.textBoxPassword);
-            this.form.Controls.Add(new Label { Dock = DockStyle.Top, Text = "Password:" });
+            this.form.Controls.Add(new Label { Dock = DockStyle.Top, Text = Resources.PromptForCredentialPassword });
             this.form.Controls.Add(this.textBoxUserName);
-            this.form.Controls.Add(new Label { Dock = DockStyle.Top, Text = "User name:" });
+            this.form.Controls.Add(new Label { Dock = DockStyle.Top, Text = Resources.PromptForCredentialUserName });
             this.form.Controls.Add(this.labelMessage);
             this.form.AcceptButton = ok;
             this.form.CancelButton = cancel;
@@ -67,6 +71,9 @@ namespace CaltaTor.MicomTool.Update.Configurations.Win32
             return result;
         }
 
+        /// <summary>
+        /// Releases the dialog.
+        /// </summary>
         public void Dispose()
         {
             this.form.Dispose();

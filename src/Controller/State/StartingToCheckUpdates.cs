@@ -9,6 +9,9 @@ namespace CaltaTor.MicomTool.Update.Controller.State
     /// </summary>
     public class StartingToCheckUpdates : AbstractUpdateControllerStateBase
     {
+        /// <summary>
+        /// Initializes a new instance of the <see cref="StartingToCheckUpdates"/> class.
+        /// </summary>
         public StartingToCheckUpdates()
             : base()
         {

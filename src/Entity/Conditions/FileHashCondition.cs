@@ -13,12 +13,21 @@ namespace CaltaTor.MicomTool.Update.Entity.Conditions
     {
         private readonly Collection<Byte> sha256Hash = new Collection<Byte>();
 
+        /// <summary>
+        /// Initializes a new instance of the <see cref="FileHashCondition"/> class.
+        /// </summary>
         public FileHashCondition()
         {
         }
 
+        /// <summary>
+        /// Gets or sets the folder that <see cref="RelativePath"/> starts from.
+        /// </summary>
         public BasePath BasePath { get; set; }
 
+        /// <summary>
+        /// Gets or sets the path of the file relative to <see cref="BasePath"/>.
+        /// </summary>
         public String RelativePath { get; set; }
 
         /// <summary>
@@ -29,6 +38,9 @@ namespace CaltaTor.MicomTool.Update.Entity.Conditions
             get { return this.sha256Hash; }
         }
 
+        /// <summary>
+        /// Gets a value indicating whether the hash of the file matches as <see cref="AbstractBooleanConditionBase.Expected"/> says; a missing file gives false.
+        /// </summary>
         /// <exception cref="InvalidUpdateConditionException">The path is not valid.</exception>
         public override bool IsTrue
         {

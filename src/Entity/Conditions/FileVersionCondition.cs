@@ -9,10 +9,16 @@ namespace CaltaTor.MicomTool.Update.Entity.Conditions
     [Serializable]
     public class FileVersionCondition : AbstractArithmeticConditionBase<Version>
     {
+        /// <summary>
+        /// Initializes a new instance of the <see cref="FileVersionCondition"/> class.
+        /// </summary>
         public FileVersionCondition()
         {
         }
 
+        /// <summary>
+        /// Gets a value indicating whether the version of the file compares with <see cref="BaselineVersion"/> as required; a file without a version gives false.
+        /// </summary>
         /// <exception cref="InvalidUpdateConditionException">The path is not valid.</exception>
         public override bool IsTrue
         {
@@ -24,8 +30,14 @@ namespace CaltaTor.MicomTool.Update.Entity.Conditions
             }
         }
 
+        /// <summary>
+        /// Gets or sets the folder that <see cref="RelativePath"/> starts from.
+        /// </summary>
         public BasePath BasePath { get; set; }
 
+        /// <summary>
+        /// Gets or sets the path of the file relative to <see cref="BasePath"/>.
+        /// </summary>
         public string RelativePath { get; set; }
 
         /// <summary>
@@ -40,6 +52,9 @@ namespace CaltaTor.MicomTool.Update.Entity.Conditions
             }
         }
 
+        /// <summary>
+        /// Gets or sets the baseline version as text.
+        /// </summary>
         public string BaselineVersionString { get; set; }
     }
 }

@@ -8,10 +8,16 @@ namespace CaltaTor.MicomTool.Update.Entity.Conditions
     [Serializable]
     public class OperatingSystemVersionCondition : AbstractArithmeticConditionBase<Version>
     {
+        /// <summary>
+        /// Initializes a new instance of the <see cref="OperatingSystemVersionCondition"/> class.
+        /// </summary>
         public OperatingSystemVersionCondition()
         {
         }
 
+        /// <summary>
+        /// Gets a value indicating whether the version of the operating system compares with <see cref="BaselineVersion"/> as required.
+        /// </summary>
         public override bool IsTrue
         {
             get
@@ -34,6 +40,9 @@ namespace CaltaTor.MicomTool.Update.Entity.Conditions
             }
         }
 
+        /// <summary>
+        /// Gets or sets the baseline version as text.
+        /// </summary>
         public string BaselineVersionString { get; set; }
     }
 }

@@ -6,10 +6,16 @@ namespace CaltaTor.MicomTool.Update.Entity.Conditions
 	[global::System.Serializable]
 	public class UICultureLCIDCondition : AbstractArithmeticConditionBase<int>
 	{
+		/// <summary>
+		/// Initializes a new instance of the <see cref="UICultureLCIDCondition"/> class.
+		/// </summary>
 		public UICultureLCIDCondition()
 		{
 		}
 
+		/// <summary>
+		/// Gets a value indicating whether the locale identifier of the user interface culture compares with <see cref="BaselineLCID"/> as required.
+		/// </summary>
 		public override bool IsTrue
 		{
 			get
@@ -18,6 +24,9 @@ namespace CaltaTor.MicomTool.Update.Entity.Conditions
 			}
 		}
 
+		/// <summary>
+		/// Gets or sets the locale identifier to compare with.
+		/// </summary>
 		public int BaselineLCID { get; set; }
 	}
 }

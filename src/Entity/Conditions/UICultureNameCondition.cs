@@ -6,10 +6,16 @@ namespace CaltaTor.MicomTool.Update.Entity.Conditions
 	[global::System.Serializable]
 	public class UICultureNameCondition : AbstractStringConditionBase
 	{
+		/// <summary>
+		/// Initializes a new instance of the <see cref="UICultureNameCondition"/> class.
+		/// </summary>
 		public UICultureNameCondition()
 		{
 		}
 
+		/// <summary>
+		/// Gets a value indicating whether the name of the user interface culture compares with the baseline string as required.
+		/// </summary>
 		public override bool IsTrue
 		{
 			get

@@ -33,6 +33,9 @@ namespace CaltaTor.MicomTool.Update.Entity.Conditions {
             }
         }
 
+        /// <summary>
+        /// Initializes a new instance of the <see cref="UpdateAndCondition"/> class.
+        /// </summary>
         public UpdateAndCondition() {
         }
     }

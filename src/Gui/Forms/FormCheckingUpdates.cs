@@ -9,6 +9,9 @@ namespace CaltaTor.MicomTool.Update.Gui.Forms
     /// </summary>
     public class FormCheckingUpdates : Form
     {
+        /// <summary>
+        /// Initializes a new instance of the <see cref="FormCheckingUpdates"/> class.
+        /// </summary>
         public FormCheckingUpdates()
         {
             this.Text = Resources.UpdateManager;

@@ -14,6 +14,9 @@ namespace CaltaTor.MicomTool.Update.Gui.Forms
         private readonly List<string> categories = new List<string>();
         private readonly List<ComboBox> actions = new List<ComboBox>();
 
+        /// <summary>
+        /// Initializes a new instance of the <see cref="FormOptions"/> class with a choice for each category of the options.
+        /// </summary>
         public FormOptions(ReadOnlyCollection<OptionItem> option)
         {
             this.Text = Resources.UpdateManager;
@@ -29,15 +32,15 @@ namespace CaltaTor.MicomTool.Update.Gui.Forms
             {
                 // The choices are in the order of AutoUpdateActionChoice.
                 var action = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Width = 180 };
-                action.Items.AddRange(new object[] { "Do nothing", "Notify only", "Download and notify" });
+                action.Items.AddRange(new object[] { Resources.FormOptionsDoNothing, Resources.FormOptionsNotifyOnly, Resources.FormOptionsDownloadAndNotify });
                 action.SelectedIndex = (int)item.Action;
                 table.Controls.Add(new Label { Text = item.Category, AutoSize = true, Anchor = AnchorStyles.Left });
                 table.Controls.Add(action);
                 this.categories.Add(item.Category);
                 this.actions.Add(action);
             }
-            var ok = new Button { Text = "OK", DialogResult = DialogResult.OK };
-            var cancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel };
+            var ok = new Button { Text = Resources.ButtonOK, DialogResult = DialogResult.OK };
+            var cancel = new Button { Text = Resources.ButtonCancel, DialogResult = DialogResult.Cancel };
             table.Controls.Add(ok);
             table.Controls.Add(cancel);
             this.AcceptButton = ok;

@@ -1,6 +1,7 @@
 using System.Drawing;
 using System.Windows.Forms;
 using CaltaTor.MicomTool.Update.Messaging;
+using CaltaTor.MicomTool.Update.Properties;
 
 namespace CaltaTor.MicomTool.Update.Gui.Forms
 {
@@ -9,6 +10,9 @@ namespace CaltaTor.MicomTool.Update.Gui.Forms
     /// </summary>
     public class FormRequireAdministrator : Form
     {
+        /// <summary>
+        /// Initializes a new instance of the <see cref="FormRequireAdministrator"/> class.
+        /// </summary>
         public FormRequireAdministrator()
         {
             this.Text = LibraryMessage.GetMessageTitle(LibraryMessageNumbers.ExecutionConfirmPrivilegeEscalation);
@@ -18,8 +22,8 @@ namespace CaltaTor.MicomTool.Update.Gui.Forms
             this.StartPosition = FormStartPosition.CenterScreen;
             this.ClientSize = new Size(400, 110);
             this.Padding = new Padding(12);
-            var yes = new Button { Text = "Yes", DialogResult = DialogResult.Yes, Dock = DockStyle.Right };
-            var no = new Button { Text = "No", DialogResult = DialogResult.No, Dock = DockStyle.Right };
+            var yes = new Button { Text = Resources.ButtonYes, DialogResult = DialogResult.Yes, Dock = DockStyle.Right };
+            var no = new Button { Text = Resources.ButtonNo, DialogResult = DialogResult.No, Dock = DockStyle.Right };
             var buttons = new Panel { Dock = DockStyle.Bottom, Height = 28 };
             buttons.Controls.Add(yes);
             buttons.Controls.Add(no);

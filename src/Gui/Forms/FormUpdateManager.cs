@@ -39,6 +39,9 @@ namespace CaltaTor.MicomTool.Update.Gui.Forms
         private bool isIndexLoaded;
         private bool isLoaded;
 
+        /// <summary>
+        /// Initializes a new instance of the <see cref="FormUpdateManager"/> class.
+        /// </summary>
         public FormUpdateManager()
         {
             this.Text = Resources.UpdateManager;
@@ -76,83 +79,170 @@ namespace CaltaTor.MicomTool.Update.Gui.Forms
         /// </summary>
         public event EventHandler ShowingForeground = delegate { };
 
+        /// <summary>
+        /// Occurs when the user asks for the update selection page.
+        /// </summary>
         public event EventHandler<UpdateSelectionFilterEventArgs> ShowingUpdateSelectionPage = delegate { };
+        /// <summary>
+        /// Occurs when the user asks for the page to download and install the updates.
+        /// </summary>
         public event EventHandler ShowingDownloadAndInstallPage = delegate { };
+        /// <summary>
+        /// Occurs when the user asks for the page to download the updates only.
+        /// </summary>
         public event EventHandler ShowingDownloadOnlyPage = delegate { };
+        /// <summary>
+        /// Occurs when the user asks for the history page.
+        /// </summary>
         public event EventHandler ShowingHistoryPage = delegate { };
+        /// <summary>
+        /// Occurs when the user asks for the page of the hidden updates.
+        /// </summary>
         public event EventHandler ShowingHiddenUpdatesPage = delegate { };
+        /// <summary>
+        /// Occurs when the user asks for the options dialog.
+        /// </summary>
         public event EventHandler ShowingOption = delegate { };
+        /// <summary>
+        /// Occurs when the user asks for the help.
+        /// </summary>
         public event EventHandler ShowingHelp = delegate { };
+        /// <summary>
+        /// Occurs when the user asks to check for updates again from the error page.
+        /// </summary>
         public event EventHandler CheckingUpdatesAgain = delegate { };
+        /// <summary>
+        /// Occurs when the selected updates in an update table change.
+        /// </summary>
         public event EventHandler<UpdateCatalogSelectedItemsChangedEventArgs> UpdateCatalogTableSelectedItemsChanged = delegate { };
+        /// <summary>
+        /// Occurs when the user asks to hide an update on the update selection page.
+        /// </summary>
         public event EventHandler<UpdateCatalogItemEventArgs> UpdateCatalogTableHidingItem = delegate { };
+        /// <summary>
+        /// Occurs when the user asks to restore the selected hidden updates.
+        /// </summary>
         public event EventHandler UpdateCatalogTableRestoringHiddenItem = delegate { };
+        /// <summary>
+        /// Occurs when the user asks to copy the downloaded files of the selected history items.
+        /// </summary>
         public event EventHandler<UpdateHistoryTableCopyingEventArgs> UpdateHistoryTableCopying = delegate { };
+        /// <summary>
+        /// Occurs when the user asks to delete the downloaded files of the selected history items.
+        /// </summary>
         public event EventHandler<UpdateHistoryTableDeletingEventArgs> UpdateHistoryTableDeleting = delegate { };
+        /// <summary>
+        /// Occurs when the user asks to download and install the updates.
+        /// </summary>
         public event EventHandler DownloadingAndInstalling = delegate { };
+        /// <summary>
+        /// Occurs when the user asks to download the updates without installing them.
+        /// </summary>
         public event EventHandler Downloading = delegate { };
+        /// <summary>
+        /// Occurs when the user follows a link to a web page.
+        /// </summary>
         public event EventHandler<NavigatingWebEventArgs> NavigatingWeb = delegate { };
 
+        /// <summary>
+        /// Shows the home page in the main area.
+        /// </summary>
         public void ShowHomePage()
         {
             this.homePage.Show();
         }
 
+        /// <summary>
+        /// Shows the error page with the specified message and title.
+        /// </summary>
         public void ShowErrorPage(string message, string title)
         {
             this.errorPage.Show(message, title);
         }
 
+        /// <summary>
+        /// Shows the update selection page with the specified updates, filter and categories.
+        /// </summary>
         public void ShowUpdateSelectionPage(ReadOnlyCollection<UpdateCatalogItem> catalog, string filterName, ReadOnlyCollection<string> categories)
         {
             this.updateSelectionPage.Show(catalog, filterName, categories);
         }
 
+        /// <summary>
+        /// Shows the page to download and install the specified updates.
+        /// </summary>
         public void ShowDownloadAndInstallPage(ReadOnlyCollection<UpdateCatalogItem> catalog, ReadOnlyCollection<string> categories)
         {
             this.downloadAndInstallPage.Show(catalog, categories);
         }
 
+        /// <summary>
+        /// Shows the page to download the specified updates only.
+        /// </summary>
         public void ShowDownloadOnlyPage(ReadOnlyCollection<UpdateCatalogItem> catalog, ReadOnlyCollection<string> categories)
         {
             this.downloadOnlyPage.Show(catalog, categories);
         }
 
+        /// <summary>
+        /// Shows the history page with the specified results.
+        /// </summary>
         public void ShowHistoryPage(ReadOnlyCollection<UpdateResultItem> history)
         {
             this.historyPage.Show(history);
         }
 
+        /// <summary>
+        /// Shows the page to restore the specified hidden updates.
+        /// </summary>
         public void ShowRestoreHiddenUpdatesPage(ReadOnlyCollection<UpdateCatalogItem> catalog)
         {
             this.restoreHiddenUpdatesPage.Show(catalog);
         }
 
+        /// <summary>
+        /// Shows the result page with the specified results of the run.
+        /// </summary>
         public void ShowUpdateResultPage(ReadOnlyCollection<UpdateResultItem> result)
         {
             this.updateResultPage.Show(result);
         }
 
+        /// <summary>
+        /// Hides the specified update on the update selection page.
+        /// </summary>
         public void HideUpdateSelectionPageCatalogItem(string target)
         {
             this.updateSelectionPage.HideCatalogItem(target);
         }
 
+        /// <summary>
+        /// Hides the specified update on the page of the hidden updates.
+        /// </summary>
         public void HideRestoreHiddenUpdatesPageCatalogItem(string target)
         {
             this.restoreHiddenUpdatesPage.HideCatalogItem(target);
         }
 
+        /// <summary>
+        /// Shows the menu with the specified filters and items.
+        /// </summary>
         public void ShowMenuPage(ReadOnlyCollection<string> filterNames, bool showUpdateSelection, bool showDownloadAndInstall, bool showDownloadOnly, bool showOption)
         {
             this.menuPage.Show(filterNames, showUpdateSelection, showDownloadAndInstall, showDownloadOnly, showOption);
         }
 
+        /// <summary>
+        /// Hides the specified items of the menu.
+        /// </summary>
         public void HideMenuPageListItem(bool hideUpdateSelection, bool hideDownloadAndInstall, bool hideDownloadOnly, bool hideOption)
         {
             this.menuPage.HideListItem(hideUpdateSelection, hideDownloadAndInstall, hideDownloadOnly, hideOption);
         }
 
+        /// <summary>
+        /// Shows the icon in the notification area with the text, cut to the longest it takes.
+        /// </summary>
         public void ShowNotifyIcon(Icon icon, string text)
         {
             this.notifyIcon.Icon = icon;
@@ -160,6 +250,9 @@ namespace CaltaTor.MicomTool.Update.Gui.Forms
             this.notifyIcon.Visible = true;
         }
 
+        /// <summary>
+        /// Shows a balloon tip from the icon in the notification area.
+        /// </summary>
         public void ShowBalloonTip(ToolTipIcon icon, string message, string title)
         {
             this.notifyIcon.ShowBalloonTip(BALLOON_TIP_TIMEOUT, title, message, icon);

@@ -14,8 +14,11 @@ namespace CaltaTor.MicomTool.Update.Gui.Forms
         private readonly Label labelTitle = new Label { Dock = DockStyle.Top, AutoEllipsis = true };
         private readonly Label labelTasks = new Label { Dock = DockStyle.Top };
         private readonly ProgressBar progressBar = new ProgressBar { Dock = DockStyle.Top };
-        private readonly Button buttonCancel = new Button { Text = "Cancel", Dock = DockStyle.Bottom };
+        private readonly Button buttonCancel = new Button { Text = Resources.ButtonCancel, Dock = DockStyle.Bottom };
 
+        /// <summary>
+        /// Initializes a new instance of the <see cref="FormUpdateProgress"/> class.
+        /// </summary>
         public FormUpdateProgress()
         {
             this.Text = Resources.UpdateManager;
@@ -41,32 +44,44 @@ namespace CaltaTor.MicomTool.Update.Gui.Forms
         /// </summary>
         public event EventHandler Aborting = delegate { };
 
+        /// <summary>
+        /// Shows the progress of the download of an update.
+        /// </summary>
         public void ShowDownloadProgress(string title, int progress, int completeTasks, int totalTasks)
         {
-            this.show("Downloading: " + title, Math.Max(0, Math.Min(100, progress)), completeTasks, totalTasks, "downloaded");
+            this.show(Resources.FormUpdateProgressDownloading, title, Math.Max(0, Math.Min(100, progress)), completeTasks, totalTasks, Resources.FormUpdateProgressDownloadedTasks);
         }
 
+        /// <summary>
+        /// Shows that the download of an update is complete.
+        /// </summary>
         public void ShowDownloadComplete(string title)
         {
-            this.labelTitle.Text = "Downloaded: " + title;
+            this.labelTitle.Text = string.Format(CultureInfo.CurrentUICulture, Resources.FormUpdateProgressDownloaded, title);
             this.progressBar.Value = 100;
         }
 
+        /// <summary>
+        /// Shows that the installation of an update begins.
+        /// </summary>
         public void ShowInstallBeginning(string title, int completeTasks, int totalTasks)
         {
-            this.show("Installing: " + title, this.progressBar.Value, completeTasks, totalTasks, "installed");
+            this.show(Resources.FormUpdateProgressInstalling, title, this.progressBar.Value, completeTasks, totalTasks, Resources.FormUpdateProgressInstalledTasks);
         }
 
+        /// <summary>
+        /// Shows that the installation of an update is complete.
+        /// </summary>
         public void ShowInstallComplete(string title, int completeTasks, int totalTasks)
         {
-            this.show("Installed: " + title, 0 < totalTasks ? 100 * completeTasks / totalTasks : 100, completeTasks, totalTasks, "installed");
+            this.show(Resources.FormUpdateProgressInstalled, title, 0 < totalTasks ? 100 * completeTasks / totalTasks : 100, completeTasks, totalTasks, Resources.FormUpdateProgressInstalledTasks);
         }
 
-        private void show(string title, int progress, int completeTasks, int totalTasks, string done)
+        private void show(string titleFormat, string title, int progress, int completeTasks, int totalTasks, string tasksFormat)
         {
-            this.labelTitle.Text = title;
+            this.labelTitle.Text = string.Format(CultureInfo.CurrentUICulture, titleFormat, title);
             this.progressBar.Value = progress;
-            this.labelTasks.Text = string.Format(CultureInfo.CurrentUICulture, "{0} of {1} {2}", completeTasks, totalTasks, done);
+            this.labelTasks.Text = string.Format(CultureInfo.CurrentUICulture, tasksFormat, completeTasks, totalTasks);
         }
     }
 }

@@ -7,6 +7,9 @@ namespace CaltaTor.MicomTool.Update.Controller.State.BeforeReception
     /// </summary>
     public class CompletedUpdate : AbstractBeforeReceptionBase
     {
+        /// <summary>
+        /// Initializes a new instance of the <see cref="CompletedUpdate"/> class.
+        /// </summary>
         public CompletedUpdate()
         {
         }

@@ -7,6 +7,9 @@ namespace CaltaTor.MicomTool.Update.Controller.State.Execution
     /// </summary>
     public class ExitingPrivilegedInstallServer : AbstractUpdateControllerStateBase
     {
+        /// <summary>
+        /// Initializes a new instance of the <see cref="ExitingPrivilegedInstallServer"/> class.
+        /// </summary>
         public ExitingPrivilegedInstallServer()
         {
         }

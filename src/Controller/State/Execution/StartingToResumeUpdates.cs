@@ -7,6 +7,9 @@ namespace CaltaTor.MicomTool.Update.Controller.State.Execution
     /// </summary>
     public class StartingToResumeUpdates : AbstractUpdateControllerStateBase
     {
+        /// <summary>
+        /// Initializes a new instance of the <see cref="StartingToResumeUpdates"/> class.
+        /// </summary>
         public StartingToResumeUpdates()
             : base()
         {
