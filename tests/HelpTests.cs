@@ -48,8 +48,8 @@ namespace CaltaTor.MicomTool.Update.Tests
             using (var window = Window.Foreground())
             {
                 window.WaitForText("Update A");
-                window.Do(() => window.Form.Controls.OfType<WebBrowser>().Single(b => b.Dock != DockStyle.Left).Document.GetElementsByTagName("a")
-                    .Cast<HtmlElement>().Single(a => a.InnerText == Resources.UpdateCatalogTableADetail).RaiseEvent("onclick"));
+                window.Do(() => window.Document().GetElementsByTagName("a").Cast<HtmlElement>()
+                    .Single(a => a.InnerText == Resources.UpdateCatalogTableADetail).RaiseEvent("onclick"));
                 Window.WaitFor(() => File.Exists(TestInstallation.Opened) && File.ReadAllText(TestInstallation.Opened).Contains("https://www.vendor.example/a"));
                 Assert.True(window.Get(() => window.Form.Visible));
             }

@@ -113,11 +113,19 @@ namespace CaltaTor.MicomTool.Update.Tests.Support
         }
 
         /// <summary>
+        /// Gets the document of the main area, or of the menu; null while it (re)loads.
+        /// </summary>
+        public HtmlDocument Document(bool menu = false)
+        {
+            return this.Form.Controls.OfType<WebBrowser>().Single(b => (b.Dock == DockStyle.Left) == menu).Document;
+        }
+
+        /// <summary>
         /// Gets an element of the main area, or of the menu; null while the document (re)loads.
         /// </summary>
         public HtmlElement Element(string id, bool menu = false)
         {
-            HtmlDocument document = this.Form.Controls.OfType<WebBrowser>().Single(b => (b.Dock == DockStyle.Left) == menu).Document;
+            HtmlDocument document = this.Document(menu);
             return document == null ? null : document.GetElementById(id);
         }
 
