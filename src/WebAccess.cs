@@ -363,12 +363,6 @@ namespace CaltaTor.MicomTool.Update
                 this.wasDisposed = true;
                 if (disposing)
                 {
-                    // proxyCredentials is static, so this disposes the credential shared by every
-                    // instance, not only this one.
-                    if (WebAccess.proxyCredentials is WebProxyCredential)
-                    {
-                        ((WebProxyCredential)WebAccess.proxyCredentials).Dispose();
-                    }
                     if (this.downloadStream != null)
                     {
                         this.downloadStream.Close();

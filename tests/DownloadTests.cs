@@ -57,7 +57,8 @@ namespace CaltaTor.MicomTool.Update.Tests
         public void AProxyThatAsksForAuthenticationGetsTheCredentialsTheUserGives()
         {
             VendorServer.Start("user:secret");
-            Publish(new Catalog().Add("A", "Update A", "MicomTool", 10));
+            byte[] package = VendorServer.Put("packages/A__1.0.exe", new byte[] { 1, 2, 3 });
+            Publish(new Catalog().Add("A", "Update A", "MicomTool", 10, Catalog.Package("packages/A__1.0.exe", package)));
             using (var window = Window.Foreground())
             {
                 Assert.Contains("updates.vendor.example", Window.Answer(DialogResult.Cancel));
@@ -65,6 +66,13 @@ namespace CaltaTor.MicomTool.Update.Tests
 
                 window.ClickAndAnswer("inputRetry", DialogResult.OK, "user", "secret");
                 window.WaitForText("Update A");
+                window.Click("inputCheckBoxCell.A");
+                window.Click("aDownload");
+                window.WaitForText("Selected: 1");
+                window.Click("inputDownload");
+                Window.WaitFor(() => window.Text("spanSuccess") != null || window.Text("spanFailed") != null);
+                Assert.Null(window.Text("dlFailed"));
+                Assert.Equal("1", window.Text("spanSuccess"));
             }
         }
 
