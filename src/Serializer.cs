@@ -111,38 +111,12 @@ namespace CaltaTor.MicomTool.Update
 				}
 
 				// 他プロセスからの排他をかけるために使用
-                var security = new MutexSecurity();
-				// The access rule lets any authenticated user wait on and release the mutex, so
-				// processes of different users share one lock.
-				security.AddAccessRule(new MutexAccessRule(
-					new SecurityIdentifier(WellKnownSidType.AuthenticatedUserSid, null),
-					MutexRights.Modify | MutexRights.Synchronize, 
-					AccessControlType.Allow));
-
-				bool isMutexFromNew;
-				// The name depends only on the file name, without its directory, so files with the
-				// same name in different folders share one lock.
-				var mutex = new Mutex(
-                    false, 
-                    typeof(Serializer).FullName + "_" + Path.GetFileName(path),
-					out isMutexFromNew,
-					security
-				);
-
-				try
+				// If the wait runs past 3000 ms, FileModifyException is thrown before the file is
+				// touched.
+				var mutex = lockFile(path);
+				if (mutex == null)
 				{
-					// If the wait runs past 3000 ms, FileModifyException is thrown before the file
-					// is touched.
-					if (!mutex.WaitOne(FILE_WRITE_TIMEOUT))
-					{
-						throwFileModifyException(path, null);
-					}
-				}
-				catch (AbandonedMutexException)
-				{
-					// ハンドルを放棄してからmutexを解放したら発生する
-					// この場合でもmutexはシグナル状態にあるため
-					// 再び状態を取得してもエラーにはならない
+					throwFileModifyException(path, null);
 				}
 				
 				try
@@ -154,6 +128,7 @@ namespace CaltaTor.MicomTool.Update
 				finally
 				{
 					mutex.ReleaseMutex();
+					mutex.Close();
 				}
 			}
 			catch (InvalidOperationException e)
@@ -231,7 +206,22 @@ namespace CaltaTor.MicomTool.Update
 				// created below.
 				if (File.Exists(path))
 				{
-					target = Deserialize(type, File.ReadAllText(path));
+					// The file is read under the lock that Save writes it under, so a write in progress
+					// is not read half done.
+					var mutex = lockFile(path);
+					if (mutex == null)
+					{
+						throwFileReadException(path, null);
+					}
+					try
+					{
+						target = Deserialize(type, File.ReadAllText(path));
+					}
+					finally
+					{
+						mutex.ReleaseMutex();
+						mutex.Close();
+					}
 				}
 			}
 			catch (IOException ioe)
@@ -281,6 +271,48 @@ namespace CaltaTor.MicomTool.Update
 			}
 
 			return target;
+		}
+
+		/// <summary>
+		/// 指定されたファイルの排他を取得します。
+		/// </summary>
+		/// <param name="path">ファイルのパス。</param>
+		/// <returns>取得したミューテックス。待機がタイムアウトした場合は空参照。</returns>
+		private static Mutex lockFile(string path)
+		{
+			var security = new MutexSecurity();
+			// The access rule lets any authenticated user wait on and release the mutex, so
+			// processes of different users share one lock.
+			security.AddAccessRule(new MutexAccessRule(
+				new SecurityIdentifier(WellKnownSidType.AuthenticatedUserSid, null),
+				MutexRights.Modify | MutexRights.Synchronize, 
+				AccessControlType.Allow));
+
+			bool isMutexFromNew;
+			// The name depends only on the file name, without its directory, so files with the
+			// same name in different folders share one lock.
+			var mutex = new Mutex(
+				false, 
+				typeof(Serializer).FullName + "_" + Path.GetFileName(path),
+				out isMutexFromNew,
+				security
+			);
+
+			try
+			{
+				if (!mutex.WaitOne(FILE_WRITE_TIMEOUT))
+				{
+					mutex.Close();
+					return null;
+				}
+			}
+			catch (AbandonedMutexException)
+			{
+				// ハンドルを放棄してからmutexを解放したら発生する
+				// この場合でもmutexはシグナル状態にあるため
+				// 再び状態を取得してもエラーにはならない
+			}
+			return mutex;
 		}
 
 		/// <summary>

@@ -475,8 +475,9 @@ namespace CaltaTor.MicomTool.Update
                 webAccess.riseDownloadFileCompletedEvent(new WebAccessException(LibraryMessageNumbers.DownloadContentLengthTooLarge, new string[0], null), false);
                 return;
             }
-            // This holds the byte count of this response only, not of the whole file.
-            webAccess.downloadingSize = contentLength;
+            // This holds the byte count of the whole file: the bytes already on disk and this
+            // response's, which DownloadedSize counts up to.
+            webAccess.downloadingSize = webAccess.DownloadedSize + contentLength;
             try
             {
                 if (webAccess.webResponse.StatusCode == HttpStatusCode.PartialContent)
@@ -574,8 +575,9 @@ namespace CaltaTor.MicomTool.Update
                 webAccess.webResponseResult = webAccess.downloadStream.BeginRead(webAccess.downloadBuffer, 0, webAccess.downloadBuffer.Length, new AsyncCallback(WebAccess.responseCallbackByResponse), webAccess);
                 return;
             }
-            // A zero-byte read marks the end of the stream. The file stream stays open until
-            // Dispose.
+            // A zero-byte read marks the end of the stream. The file is closed before completion
+            // is reported, so the handler can read or move it.
+            webAccess.fileStream.Close();
             webAccess.riseDownloadFileCompletedEvent(null, false);
         }
 
@@ -611,7 +613,7 @@ namespace CaltaTor.MicomTool.Update
                 {
                     try
                     {
-                        using (FileStream fileStream = new FileStream(WebAccess.userAgentGuidFile, FileMode.Open))
+                        using (FileStream fileStream = new FileStream(WebAccess.userAgentGuidFile, FileMode.Open, FileAccess.Read))
                         {
                             byte[] value = new byte[GUID_BINARY_SIZE];
                             // The GUID file must hold exactly 16 bytes; ReadByte returning -1

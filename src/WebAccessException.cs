@@ -206,7 +206,9 @@ namespace CaltaTor.MicomTool.Update
             if (statusCode == 407)
             {
                 // 407 Proxy Authentication Required
-                string proxyHost = response.ResponseUri.Host;
+                // The response comes from the destination's address; the proxy that asks is the
+                // one the request went through.
+                string proxyHost = WebRequest.DefaultWebProxy.GetProxy(response.ResponseUri).Host;
                 string proxyAuthenticate;
                 AuthenticationSchemes scheme;
                 string realm;
@@ -361,8 +363,8 @@ namespace CaltaTor.MicomTool.Update
                 }
 
                 // The attribute is everything from the scan position to the '=', so any comma or
-                // space left from the previous pair is included. Trim removes only the spaces
-                // before comparing.
+                // space left from the previous pair is included. Both are trimmed before
+                // comparing.
                 string attribute = target.Substring(startIndex, commaIndex - startIndex);
 
                 int valueStartIndex = target.IndexOf('"', commaIndex + 1);
@@ -397,7 +399,7 @@ namespace CaltaTor.MicomTool.Update
                             if (target[index] == '"')
                             {
                                 // 値を終了
-                                if (attribute.Trim().Equals("realm", StringComparison.OrdinalIgnoreCase))
+                                if (attribute.Trim().TrimStart(',').Trim().Equals("realm", StringComparison.OrdinalIgnoreCase))
                                 {
                                     return value.ToString();
                                 }

@@ -1,5 +1,9 @@
+using System.Collections.ObjectModel;
+using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using CaltaTor.MicomTool.Update.Entity;
+using CaltaTor.MicomTool.Update.Messaging;
 using CaltaTor.MicomTool.Update.Tests.Support;
 using Xunit;
 
@@ -67,6 +71,33 @@ namespace CaltaTor.MicomTool.Update.Tests
             history.Add(last["TOOL"]);
             history.Save();
             Assert.Equal(2, UpdateHistoryCollection.Load().Count);
+        }
+
+        [Fact]
+        public void ALoadWhileASaveWritesTheFileReadsItWhole()
+        {
+            string path = Path.Combine(TestInstallation.CommonData, "Ids.xml");
+            var ids = new Collection<string>(Enumerable.Range(0, 20000).Select(i => "ID-" + i).ToList());
+            Serializer.Save(path, ids);
+            Task writer = Task.Run(() => { for (int i = 0; i < 30; i++) Serializer.Save(path, ids); });
+            while (!writer.IsCompleted)
+            {
+                Assert.Equal(ids.Count, ((Collection<string>)Serializer.Load(path, typeof(Collection<string>))).Count);
+            }
+            writer.Wait();
+        }
+
+        [Fact]
+        public void AnUpdateIsNotInstalledWhenOneThatGoesWithItFailedToDownload()
+        {
+            var executing = new ExecutingUpdateEntityCollection();
+            var app = new UpdateEntity { Id = "APP", DownloadState = ExecutionState.Succeed, InstallState = ExecutionState.Waiting };
+            app.ConcurrentConditions.Add("LIB");
+            executing.Add(app);
+            executing.Add(new UpdateEntity { Id = "LIB-1", DownloadState = ExecutionState.Failed, InstallState = ExecutionState.Waiting });
+            Assert.Null(executing.NextInstall);
+            Assert.Equal(ExecutionState.Aborted, app.InstallState);
+            Assert.Equal(LibraryMessage.GetInlineMessage(LibraryMessageNumbers.InstallFailedToDownloadRelatedUpdates), app.InlineMessage);
         }
 
         [Fact]

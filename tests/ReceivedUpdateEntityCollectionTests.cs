@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using CaltaTor.MicomTool.Update.Entity;
 using CaltaTor.MicomTool.Update.Messaging;
@@ -55,6 +56,19 @@ namespace CaltaTor.MicomTool.Update.Tests
 
             var failure = Receive().Failure;
             Assert.Equal(LibraryMessage.GetInlineMessage(LibraryMessageNumbers.UpdateCheckInvalidXml), failure.InlineMessage);
+
+            // A caller that listens for the catalog only is not ended by the error: the worker's
+            // method runs on this thread, where an exception that it lets out fails the test.
+            EventHandler<ReceivedUpdateEntityCollectionReceivedEventArgs> received = (s, e) => { };
+            ReceivedUpdateEntityCollection.Received += received;
+            try
+            {
+                typeof(ReceivedUpdateEntityCollection).GetMethod("receiveThread", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+            }
+            finally
+            {
+                ReceivedUpdateEntityCollection.Received -= received;
+            }
         }
 
         [Fact]

@@ -2,9 +2,11 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using CaltaTor.MicomTool.Update.Configurations;
 using CaltaTor.MicomTool.Update.Controller;
+using CaltaTor.MicomTool.Update.Controller.State;
 using CaltaTor.MicomTool.Update.Entity;
 using CaltaTor.MicomTool.Update.Messaging;
 using CaltaTor.MicomTool.Update.Tests.Support;
@@ -68,6 +70,21 @@ namespace CaltaTor.MicomTool.Update.Tests
             PendingTool.Restart();
             Window.WaitFor(() => File.Exists(Path.Combine(TestInstallation.Root, "restarted.txt")));
             Assert.Equal("2.0", InstalledProduct.Load(Path.Combine(TestInstallation.InstallInfo, "DevTool.xml")).ProductVersion);
+        }
+
+        [Fact]
+        public void AResumeThatCannotRecordItsRunDoesNotStart()
+        {
+            Suspend("DEVTOOL", "Development tool 2.0", "DevTool__2.0", Installers.Signed());
+            using (var window = new Window(controller => controller.InstallSuspendedUpdates()))
+            {
+                window.WaitForText("Development tool 2.0");
+                DownloadTests.BlockHistory();
+                Assert.Contains("UpdateHistory.xml", window.ClickAndAnswer("inputInstall", DialogResult.OK));
+                // The window would go on to the progress at once: a second is long enough to see.
+                Thread.Sleep(1000);
+                Assert.IsType<ReadyForResuming>(window.Get(() => window.Controller.State));
+            }
         }
 
         [Fact]

@@ -67,6 +67,8 @@ namespace CaltaTor.MicomTool.Update.Tests
                 window.Do(() => window.Element("trItemBodyRow.A").GetElementsByTagName("input")[0].RaiseEvent("onclick"));
                 Assert.Equal("display:none;", window.Get(() => window.Element("trItemHeadRow.A").Style));
                 Assert.True(HiddenUpdateEntityCollection.Load().Contains("A"));
+                window.Click("aSelectAll");
+                Assert.Equal(new[] { "B" }, window.Controller.ReceivedEntities.Selected.Select(e => e.Id));
 
                 window.Click("aHidden", true);
                 window.WaitForText("Select the updates to show again.");

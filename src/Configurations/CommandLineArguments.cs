@@ -463,11 +463,11 @@ namespace CaltaTor.MicomTool.Update.Configurations
                 }
             }
 
-            // Trailing backslashes are written once each; the caller then adds the closing quote
-            // after them.
+            // Trailing backslashes are written doubled, since the caller then adds the closing
+            // quote after them.
             for (int i = 0; i < backslashCount; i++)
             {
-                ret.Append('\\');
+                ret.Append("\\\\");
             }
 
             return ret.ToString();

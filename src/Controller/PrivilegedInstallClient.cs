@@ -154,6 +154,9 @@ namespace CaltaTor.MicomTool.Update.Controller {
                 // caller decides how to report it.
                 throw;
             }
+            finally {
+                process.Dispose();
+            }
         }
 
         /// <summary>
@@ -240,6 +243,9 @@ namespace CaltaTor.MicomTool.Update.Controller {
         /// The server is disconnected or not existing.
         /// </exception>
         public void ReceiveNoticeOfServerTermination() {
+            // The flag is cleared before the event is signalled so handlers of TerminatedServer
+            // already see ExistsServer as false.
+            existsServer = false;
             terminatedServer.Set();
         }
 

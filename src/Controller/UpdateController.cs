@@ -418,6 +418,10 @@ namespace CaltaTor.MicomTool.Update.Controller
                                 .GetMessageTitle( LibraryMessageNumbers.FailedToLaunch ) );
                     return false;
                 }
+                finally
+                {
+                    process.Dispose();
+                }
             }
         }
         

@@ -186,7 +186,7 @@ namespace CaltaTor.MicomTool.Update.Entity
                         {
                             each.InstallState = ExecutionState.None;
                         }
-                        else if (areInstalled(each.Preconditions))
+                        else if (areInstalled(each.Preconditions) && areDownloaded(each.ConcurrentConditions))
                         {
                             return each;
                         }

@@ -342,12 +342,15 @@ namespace CaltaTor.MicomTool.Update.Entity
                 e.InlineMessage = LibraryMessage.GetInlineMessage(LibraryMessageNumbers.TempFileModifyException);
                 e.MessageBody = LibraryMessage.GetMessageBody(LibraryMessageNumbers.TempFileModifyException);
                 e.MessageTitle = LibraryMessage.GetMessageTitle(LibraryMessageNumbers.TempFileModifyException);
-                failedToReceive(null, e);
+                if (failedToReceive != null)
+                {
+                    failedToReceive(null, e);
+                }
                 return;
             }
 
-            // The WebAccess object is disposed inside the completion handler, not here, and it is
-            // taken from the sender argument there.
+            // Once the download has started, the WebAccess object is disposed inside the completion
+            // handler, which takes it from the sender argument.
             WebAccess webAccess = new WebAccess();
             webAccess.DownloadFileCompleted += handleDownloadFileCompleted;
             try
@@ -358,6 +361,10 @@ namespace CaltaTor.MicomTool.Update.Entity
             }
             catch (WebAccessException webAccessException)
             {
+                // No completion handler runs for a download that did not start, so the temp file
+                // and the WebAccess object are released here.
+                webAccess.Dispose();
+                File.Delete(tempFile);
                 ReceivedUpdateEntityCollectionFailedToReceiveEventArgs e = new ReceivedUpdateEntityCollectionFailedToReceiveEventArgs();
                 e.InlineMessage = webAccessException.Message;
                 e.MessageBody = webAccessException.MessageBody;
@@ -366,7 +373,10 @@ namespace CaltaTor.MicomTool.Update.Entity
                 // messages. This path does not go through riseErrorEvent, so a
                 // proxy-authentication failure thrown here raises FailedToReceive, not
                 // RequiredProxyAuthentication.
-                failedToReceive(null, e);
+                if (failedToReceive != null)
+                {
+                    failedToReceive(null, e);
+                }
             }
         }
 
@@ -575,7 +585,10 @@ namespace CaltaTor.MicomTool.Update.Entity
                 // than WAIT_TIME_FOR_REMOTING_BUG after LastExecuteTime.
                 waitForRemotingBug();
 
-                received(null, e);
+                if (received != null)
+                {
+                    received(null, e);
+                }
             }
             catch (InvalidOperationException)
             {
@@ -700,7 +713,10 @@ namespace CaltaTor.MicomTool.Update.Entity
                 {
                     // プロキシの認証が必要な例外はさらに特殊な事態なので専用のイベントを発する。
                     RequiredProxyAuthenticationEventArgs cue = new RequiredProxyAuthenticationEventArgs(exception2);
-                    requiredProxyAuthentication(null, cue);
+                    if (requiredProxyAuthentication != null)
+                    {
+                        requiredProxyAuthentication(null, cue);
+                    }
                     return;
                 }
             }
@@ -712,9 +728,12 @@ namespace CaltaTor.MicomTool.Update.Entity
                 e.MessageBody = LibraryMessage.GetMessageBody(LibraryMessageNumbers.TempFileReadException);
                 e.MessageTitle = LibraryMessage.GetMessageTitle(LibraryMessageNumbers.TempFileReadException);
             }
-            // The event fields are invoked without a null check, so raising an event with no
-            // subscribers throws NullReferenceException on the worker thread.
-            failedToReceive(null, e);
+            // An event with no subscribers is not raised, so a caller may subscribe to some of them
+            // only.
+            if (failedToReceive != null)
+            {
+                failedToReceive(null, e);
+            }
         }
 
         #region イベントの定義

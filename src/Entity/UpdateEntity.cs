@@ -580,16 +580,17 @@ namespace CaltaTor.MicomTool.Update.Entity
 
             try
             {
+                // webAccess is created before anything that can throw, because every catch below
+                // ends in riseDownloadedEvent, which disposes webAccess.
+                this.webAccess = new WebAccess();
+                this.addDownloadEventHandler();
                 string basePath = Configurations.UpdateManagerEnvironment.GetBasePath(Configurations.BasePath.UpdateManagerCommonApplicationData);
                 // The file is placed at base\id\DownloadLocation. DownloadLocation is also the
                 // relative URI passed to DownloadFile below, so this one string picks both the
                 // source and the target.
                 this.downloadedFilePath = Path.Combine(Path.Combine(basePath, this.id), this.DownloadLocation);
-                this.webAccess = new WebAccess();
-                this.addDownloadEventHandler();
-                // The containment check runs after webAccess is created, because every catch below
-                // ends in riseDownloadedEvent, which disposes webAccess. The ArgumentException
-                // thrown here is reported as an invalid destination.
+                // The ArgumentException thrown here, like one from a null id or an invalid path
+                // above, is reported as an invalid destination.
                 if (!isInsideFolder(this.downloadedFilePath, basePath))
                 {
                     throw new ArgumentException();

@@ -273,6 +273,7 @@ namespace CaltaTor.MicomTool.Update.Gui
                     // Raised after the dialog has closed and before the field is cleared. Handlers
                     // can still read formUpdateProgress, but it is already closed.
                     this.HidUpdateProgress(this, EventArgs.Empty);
+                    this.formUpdateProgress.Dispose();
                     // Clearing the field turns later progress calls and HideUpdateProgress into
                     // no-ops.
                     this.formUpdateProgress = null;

@@ -599,7 +599,8 @@ namespace CaltaTor.MicomTool.Update.Controller.State
 			
 			// Each selected entity is cleared, removed from the hidden set, and removed from the
 			// restore dialog at once. The save comes only after the whole loop.
-			foreach(UpdateEntity entity in context.HiddenEntities.Selected)
+			Collection<UpdateEntity> restoring = context.HiddenEntities.Selected;
+			foreach(UpdateEntity entity in restoring)
 			{
 				entity.IsSelected = false;
 				context.HiddenEntities.Remove(entity.Id);
@@ -622,7 +623,7 @@ namespace CaltaTor.MicomTool.Update.Controller.State
 				// 整合性を保ち、かつ単純化するためにやめた。
 				
 				
-				foreach(UpdateEntity entity in context.HiddenEntities.Selected)
+				foreach(UpdateEntity entity in restoring)
 				{
 					if(!context.HiddenEntities.Contains(entity.Id))
 					{

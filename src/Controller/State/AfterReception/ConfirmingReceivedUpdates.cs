@@ -32,6 +32,7 @@ namespace CaltaTor.MicomTool.Update.Controller.State.AfterReception
 			// The entity is deselected before it is hidden, so a hidden update is never left
 			// selected for download.
 			UpdateEntity entity = context.ReceivedEntities[target];
+			bool wasSelected = entity.IsSelected;
 			// 非表示にする項目は未選択状態にする
 			entity.IsSelected = false;
 
@@ -53,6 +54,7 @@ namespace CaltaTor.MicomTool.Update.Controller.State.AfterReception
 
 				// ファイル更新に失敗したので、非表示リストから除いて操作前の状態に戻す
 				context.HiddenEntities.Remove(entity);
+				entity.IsSelected = wasSelected;
 			}
 		}
 	}

@@ -273,14 +273,15 @@ namespace CaltaTor.MicomTool.Update.Gui.Forms.Pages
             {
                 if (!item.IsSelectable) continue;
                 if (item.IsSelected) continue;
+                // A hidden item has no row to select it in, so it stays out of SelectedItems.
+                if (item.IsHidden) continue;
                 changed = true;
                 item.IsSelected = true;
                 HtmlElement input = this.document.GetElementById(
                     getIdAttribute("input", CHECK_BOX_CELL, item.Id));
                 if (input == null)
                 {
-                    // Every selectable, rendered item is expected to have a checkbox. An item that
-                    // was hidden before SetTableBody ran has no checkbox and makes this throw.
+                    // Every selectable, rendered item is expected to have a checkbox.
                     throw new InvalidOperationException();
                 }
                 input.SetAttribute("checked", "True");
