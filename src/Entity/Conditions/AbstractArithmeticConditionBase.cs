@@ -53,16 +53,16 @@ namespace CaltaTor.MicomTool.Update.Entity.Conditions
             if (target == null || baseline == null) return false;
             // The flags combine. For example, GreaterThan together with EqualTo means target >=
             // baseline, and no flags at all always gives false.
-            int flag = target.CompareTo(baseline);
+            int comparison = target.CompareTo(baseline);
             if ((arithmeticComparisons
                 & UpdateConditionArithmeticComparisons.EqualTo) != 0
-                && flag == 0) return true;
+                && comparison == 0) return true;
             if ((arithmeticComparisons
                 & UpdateConditionArithmeticComparisons.GreaterThan) != 0
-                && 0 < flag) return true;
+                && 0 < comparison) return true;
             if ((arithmeticComparisons
                 & UpdateConditionArithmeticComparisons.LessThan) != 0
-                && flag < 0) return true;
+                && comparison < 0) return true;
             return false;
         }
 
