@@ -123,14 +123,14 @@ namespace CaltaTor.MicomTool.Update.Entity.Conditions
 						{
 							// The product name and the parser's message are inserted into the
 							// user-facing text.
-							string lineNumber = LibraryMessageNumbers.InvalidProductVersion;
+							string messageNumber = LibraryMessageNumbers.InvalidProductVersion;
 							string[] values = new string[] { installedProduct.ProductName, ex.Message };
 
 							// Set the values to be stored in the InvalidInstallInformationException.
 							InvalidInstallInformationException invalidInstallInformationException = new InvalidInstallInformationException(
-								LibraryMessage.GetInlineMessage(lineNumber, values), ex);
-							invalidInstallInformationException.MessageBody = LibraryMessage.GetMessageBody(lineNumber, values);
-							invalidInstallInformationException.MessageTitle = LibraryMessage.GetMessageTitle(lineNumber);
+								LibraryMessage.GetInlineMessage(messageNumber, values), ex);
+							invalidInstallInformationException.MessageBody = LibraryMessage.GetMessageBody(messageNumber, values);
+							invalidInstallInformationException.MessageTitle = LibraryMessage.GetMessageTitle(messageNumber);
 							throw (invalidInstallInformationException);
 						}
 					}
@@ -584,13 +584,13 @@ namespace CaltaTor.MicomTool.Update.Entity.Conditions
 			// Null or empty string is error.
 			if (String.IsNullOrEmpty(registryPath))
 			{
-				string lineNumber = LibraryMessageNumbers.InvalidRegistryPath;
+				string messageNumber = LibraryMessageNumbers.InvalidRegistryPath;
 
 				// Set the values to be stored in the InvalidUpdateConditionException.
 				InvalidUpdateConditionException invalidUpdateConditionException = new InvalidUpdateConditionException(
-					LibraryMessage.GetInlineMessage(lineNumber), null);
-				invalidUpdateConditionException.MessageBody = LibraryMessage.GetMessageBody(lineNumber);
-				invalidUpdateConditionException.MessageTitle = LibraryMessage.GetMessageTitle(lineNumber);
+					LibraryMessage.GetInlineMessage(messageNumber), null);
+				invalidUpdateConditionException.MessageBody = LibraryMessage.GetMessageBody(messageNumber);
+				invalidUpdateConditionException.MessageTitle = LibraryMessage.GetMessageTitle(messageNumber);
 				throw (invalidUpdateConditionException);
 			}
 			//  '\\' must be attached to the end of registryPath when Registry has exact registry key and requested to open.
@@ -1019,13 +1019,13 @@ namespace CaltaTor.MicomTool.Update.Entity.Conditions
 			}
 			catch (ArgumentException ex)
 			{
-				string lineNumber = LibraryMessageNumbers.InvalidEnvironmentVariable;
+				string messageNumber = LibraryMessageNumbers.InvalidEnvironmentVariable;
 
 				// Set the values to be stored in the InvalidUpdateConditionException.
 				InvalidUpdateConditionException invalidUpdateConditionException = new InvalidUpdateConditionException(
-					LibraryMessage.GetInlineMessage(lineNumber), ex);
-				invalidUpdateConditionException.MessageBody = LibraryMessage.GetMessageBody(lineNumber);
-				invalidUpdateConditionException.MessageTitle = LibraryMessage.GetMessageTitle(lineNumber);
+					LibraryMessage.GetInlineMessage(messageNumber), ex);
+				invalidUpdateConditionException.MessageBody = LibraryMessage.GetMessageBody(messageNumber);
+				invalidUpdateConditionException.MessageTitle = LibraryMessage.GetMessageTitle(messageNumber);
 				throw (invalidUpdateConditionException);
 			}
 			catch (Exception)
@@ -1066,13 +1066,13 @@ namespace CaltaTor.MicomTool.Update.Entity.Conditions
 			}
 			catch (Exception ex)
 			{
-				string lineNumber = LibraryMessageNumbers.InvalidRelativePath;
+				string messageNumber = LibraryMessageNumbers.InvalidRelativePath;
 
 				// Set the values to be stored in the InvalidUpdateConditionException.
 				InvalidUpdateConditionException invalidUpdateConditionException = new InvalidUpdateConditionException(
-					LibraryMessage.GetInlineMessage(lineNumber), ex);
-				invalidUpdateConditionException.MessageBody = LibraryMessage.GetMessageBody(lineNumber);
-				invalidUpdateConditionException.MessageTitle = LibraryMessage.GetMessageTitle(lineNumber);
+					LibraryMessage.GetInlineMessage(messageNumber), ex);
+				invalidUpdateConditionException.MessageBody = LibraryMessage.GetMessageBody(messageNumber);
+				invalidUpdateConditionException.MessageTitle = LibraryMessage.GetMessageTitle(messageNumber);
 				throw (invalidUpdateConditionException);
 			}
 		}
@@ -1143,13 +1143,13 @@ namespace CaltaTor.MicomTool.Update.Entity.Conditions
 			}
 			catch (Exception ex)
 			{
-				string lineNumber = LibraryMessageNumbers.InvalidRelativePath;
+				string messageNumber = LibraryMessageNumbers.InvalidRelativePath;
 
 				// Set the values to be stored in the InvalidUpdateConditionException.
 				InvalidUpdateConditionException invalidUpdateConditionException = new InvalidUpdateConditionException(
-					LibraryMessage.GetInlineMessage(lineNumber), ex);
-				invalidUpdateConditionException.MessageBody = LibraryMessage.GetMessageBody(lineNumber);
-				invalidUpdateConditionException.MessageTitle = LibraryMessage.GetMessageTitle(lineNumber);
+					LibraryMessage.GetInlineMessage(messageNumber), ex);
+				invalidUpdateConditionException.MessageBody = LibraryMessage.GetMessageBody(messageNumber);
+				invalidUpdateConditionException.MessageTitle = LibraryMessage.GetMessageTitle(messageNumber);
 				throw (invalidUpdateConditionException);
 			}
 		}
@@ -1210,24 +1210,24 @@ namespace CaltaTor.MicomTool.Update.Entity.Conditions
 			}
 			catch (ArgumentException ex)
 			{
-				string lineNumber = LibraryMessageNumbers.InvalidRegistryPath;
+				string messageNumber = LibraryMessageNumbers.InvalidRegistryPath;
 
 				// Set the values to be stored in the InvalidUpdateConditionException.
 				InvalidUpdateConditionException invalidUpdateConditionException = new InvalidUpdateConditionException(
-					LibraryMessage.GetInlineMessage(lineNumber), ex);
-				invalidUpdateConditionException.MessageBody = LibraryMessage.GetMessageBody(lineNumber);
-				invalidUpdateConditionException.MessageTitle = LibraryMessage.GetMessageTitle(lineNumber);
+					LibraryMessage.GetInlineMessage(messageNumber), ex);
+				invalidUpdateConditionException.MessageBody = LibraryMessage.GetMessageBody(messageNumber);
+				invalidUpdateConditionException.MessageTitle = LibraryMessage.GetMessageTitle(messageNumber);
 				throw (invalidUpdateConditionException);
 			}
 			catch (NullReferenceException ex)
 			{
-				string lineNumber = LibraryMessageNumbers.InvalidRegistryPath;
+				string messageNumber = LibraryMessageNumbers.InvalidRegistryPath;
 
 				// Set the values to be stored in the InvalidUpdateConditionException.
 				InvalidUpdateConditionException invalidUpdateConditionException = new InvalidUpdateConditionException(
-					LibraryMessage.GetInlineMessage(lineNumber), ex);
-				invalidUpdateConditionException.MessageBody = LibraryMessage.GetMessageBody(lineNumber);
-				invalidUpdateConditionException.MessageTitle = LibraryMessage.GetMessageTitle(lineNumber);
+					LibraryMessage.GetInlineMessage(messageNumber), ex);
+				invalidUpdateConditionException.MessageBody = LibraryMessage.GetMessageBody(messageNumber);
+				invalidUpdateConditionException.MessageTitle = LibraryMessage.GetMessageTitle(messageNumber);
 				throw (invalidUpdateConditionException);
 			}
 			catch (Exception)
