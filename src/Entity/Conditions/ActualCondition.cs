@@ -238,10 +238,10 @@ namespace CaltaTor.MicomTool.Update.Entity.Conditions
 					// value is reset to default.
 					fileLastWriteTime = File.GetLastWriteTime(fullPath);
 					// If the date time precedes 1 January 1601.
-					DateTime utc = new DateTime(1601, 1, 1, 0, 0, 0, DateTimeKind.Utc).ToLocalTime();
+					DateTime earliestFileTime = new DateTime(1601, 1, 1, 0, 0, 0, DateTimeKind.Utc).ToLocalTime();
 					// The comparison is strict, so a timestamp exactly at the sentinel is also
 					// rejected.
-					if (utc < fileLastWriteTime)
+					if (earliestFileTime < fileLastWriteTime)
 					{
 						return true;
 					}
@@ -454,8 +454,8 @@ namespace CaltaTor.MicomTool.Update.Entity.Conditions
 				{
 					fileLastWriteTime = File.GetLastWriteTime(fullPath);
 					// If the date time precedes 1 January 1601.
-					DateTime utc = new DateTime(1601, 1, 1, 0, 0, 0, DateTimeKind.Utc).ToLocalTime();
-					if (utc < fileLastWriteTime)
+					DateTime earliestFileTime = new DateTime(1601, 1, 1, 0, 0, 0, DateTimeKind.Utc).ToLocalTime();
+					if (earliestFileTime < fileLastWriteTime)
 					{
 						return true;
 					}
