@@ -679,40 +679,40 @@ namespace CaltaTor.MicomTool.Update.Entity
             }
             else if (exception is InvalidInstallInformationException)
             {
-                InvalidInstallInformationException exception2 = exception as InvalidInstallInformationException;
-                e.InlineMessage = exception2.Message;
-                e.MessageBody = exception2.MessageBody;
-                e.MessageTitle = exception2.MessageTitle;
+                InvalidInstallInformationException installInformationException = exception as InvalidInstallInformationException;
+                e.InlineMessage = installInformationException.Message;
+                e.MessageBody = installInformationException.MessageBody;
+                e.MessageTitle = installInformationException.MessageTitle;
             }
             else if (exception is InvalidUpdateConditionException)
             {
-                InvalidUpdateConditionException exception2 = exception as InvalidUpdateConditionException;
-                e.InlineMessage = exception2.Message;
-                e.MessageBody = exception2.MessageBody;
-                e.MessageTitle = exception2.MessageTitle;
+                InvalidUpdateConditionException conditionException = exception as InvalidUpdateConditionException;
+                e.InlineMessage = conditionException.Message;
+                e.MessageBody = conditionException.MessageBody;
+                e.MessageTitle = conditionException.MessageTitle;
             }
             else if (exception is InvalidUriException)
             {
-                InvalidUriException exception2 = exception as InvalidUriException;
-                e.InlineMessage = exception2.Message;
-                e.MessageBody = exception2.MessageBody;
-                e.MessageTitle = exception2.MessageTitle;
+                InvalidUriException uriException = exception as InvalidUriException;
+                e.InlineMessage = uriException.Message;
+                e.MessageBody = uriException.MessageBody;
+                e.MessageTitle = uriException.MessageTitle;
             }
             else if (exception is WebAccessException)
             {
-                WebAccessException exception2 = exception as WebAccessException;
+                WebAccessException webAccessException = exception as WebAccessException;
                 // A WebAccessException that needs proxy authentication raises only
                 // RequiredProxyAuthentication and does not raise FailedToReceive.
-                if (exception2.RequiredProxyAuthentication == System.Net.AuthenticationSchemes.None)
+                if (webAccessException.RequiredProxyAuthentication == System.Net.AuthenticationSchemes.None)
                 {
-                    e.InlineMessage = exception2.Message;
-                    e.MessageBody = exception2.MessageBody;
-                    e.MessageTitle = exception2.MessageTitle;
+                    e.InlineMessage = webAccessException.Message;
+                    e.MessageBody = webAccessException.MessageBody;
+                    e.MessageTitle = webAccessException.MessageTitle;
                 }
                 else
                 {
                     // プロキシの認証が必要な例外はさらに特殊な事態なので専用のイベントを発する。
-                    RequiredProxyAuthenticationEventArgs cue = new RequiredProxyAuthenticationEventArgs(exception2);
+                    RequiredProxyAuthenticationEventArgs cue = new RequiredProxyAuthenticationEventArgs(webAccessException);
                     if (requiredProxyAuthentication != null)
                     {
                         requiredProxyAuthentication(null, cue);
