@@ -37,12 +37,12 @@ namespace CaltaTor.MicomTool.Update.Entity.Conditions
         {
             get
             {
-                string actual;
+                string actualValue;
                 try
                 {
                     // A missing value makes the condition false. The value is compared after its
                     // environment variables are expanded.
-                    if (!this.actual.GetExpandedStringValue(this.RegistryPath, out actual))
+                    if (!this.actual.GetExpandedStringValue(this.RegistryPath, out actualValue))
                     {
                         return false;
                     }
@@ -54,7 +54,7 @@ namespace CaltaTor.MicomTool.Update.Entity.Conditions
                     throw;
                 }
 
-                return isTrue(actual, this.BaseLineString, this.StringComparison);
+                return isTrue(actualValue, this.BaseLineString, this.StringComparison);
             }
         }
 

@@ -35,12 +35,12 @@ namespace CaltaTor.MicomTool.Update.Entity.Conditions
         {
             get
             {
-                bool actual;
+                bool actualExists;
                 try
                 {
                     // Only an invalid condition surfaces as an exception. Otherwise the key lookup
                     // gives a plain boolean result.
-                    actual = this.actual.RegistryKeyExists(this.RegistryPath);
+                    actualExists = this.actual.RegistryKeyExists(this.RegistryPath);
                 }
                 catch (InvalidUpdateConditionException)
                 {
@@ -48,7 +48,7 @@ namespace CaltaTor.MicomTool.Update.Entity.Conditions
                 }
 
                 // Setting Expected to false turns this into a "key is absent" test.
-                return actual == this.Expected;
+                return actualExists == this.Expected;
             }
         }
 

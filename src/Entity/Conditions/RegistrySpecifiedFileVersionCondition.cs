@@ -56,11 +56,11 @@ namespace CaltaTor.MicomTool.Update.Entity.Conditions
             get
             {
                 //指定パスが指すファイルを使用しているアプリケーションのファイル・バージョン
-                Version actual;
+                Version actualVersion;
                 try
                 {
                     // The out value is only used when the lookup returns true.
-                    if (false == base.actual.GetRegistrySpecifiedFileVersion(this.RegistryPath, RelativePath, out actual))
+                    if (false == base.actual.GetRegistrySpecifiedFileVersion(this.RegistryPath, RelativePath, out actualVersion))
                     {
                         return false;
                     }
@@ -71,7 +71,7 @@ namespace CaltaTor.MicomTool.Update.Entity.Conditions
                 }
 
                 //指定比較で判定する
-                return isTrue(actual, BaselineVersion, this.ArithmeticComparisons);
+                return isTrue(actualVersion, BaselineVersion, this.ArithmeticComparisons);
             }
         }
 

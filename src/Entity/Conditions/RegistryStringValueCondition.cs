@@ -37,12 +37,12 @@ namespace CaltaTor.MicomTool.Update.Entity.Conditions
         {
             get
             {
-                string actual;
+                string actualValue;
                 try
                 {
                     // A missing or unreadable value makes the condition false rather than
                     // comparing against null.
-                    if (!this.actual.GetStringValue(this.RegistryPath, out actual))
+                    if (!this.actual.GetStringValue(this.RegistryPath, out actualValue))
                     {
                         return false;
                     }
@@ -54,7 +54,7 @@ namespace CaltaTor.MicomTool.Update.Entity.Conditions
                     throw;
                 }
 
-                return isTrue(actual, this.BaseLineString, this.StringComparison);
+                return isTrue(actualValue, this.BaseLineString, this.StringComparison);
             }
         }
 
