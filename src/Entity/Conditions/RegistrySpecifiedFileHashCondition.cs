@@ -73,13 +73,13 @@ namespace CaltaTor.MicomTool.Update.Entity.Conditions
                 {
                     return false;
                 }
-                Byte[] sha256hash;
+                Byte[] fileHash;
                 try
                 {
                     // If the file or the registry path cannot be resolved, the condition is false.
                     // This is true even when Expected is false, so a missing file does not count
                     // as "not matching".
-                    if (!actual.GetRegistrySpecifiedFileHash(this.RegistryPath, this.RelativePath, out sha256hash))
+                    if (!actual.GetRegistrySpecifiedFileHash(this.RegistryPath, this.RelativePath, out fileHash))
                     {
                         return false;
                     }
@@ -92,7 +92,7 @@ namespace CaltaTor.MicomTool.Update.Entity.Conditions
                 // assumed to have at least that many.
                 for (Int32 i = 0; i < 32; i++)
                 {
-                    if (sha256hash[i] != this.sha256Hash[i])
+                    if (fileHash[i] != this.sha256Hash[i])
                     {
                         // The result is inverted relative to Expected. Any differing byte gives
                         // !Expected, and a full match gives Expected.
