@@ -111,12 +111,10 @@ namespace CaltaTor.MicomTool.Update.Entity
         /// </exception>
         public static AvailableDeviceFilterCollection Load()
         {
-            Object o = Serializer.Load(
-                AvailableDeviceFilterCollection.filePath,
-                typeof(AvailableDeviceFilterCollection));
-
             // As with the update result, a wrong type gives null instead of an exception.
-            return o as AvailableDeviceFilterCollection;
+            return Serializer.Load(
+                AvailableDeviceFilterCollection.filePath,
+                typeof(AvailableDeviceFilterCollection)) as AvailableDeviceFilterCollection;
         }
 
         /// <summary>

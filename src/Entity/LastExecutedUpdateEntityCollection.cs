@@ -165,13 +165,11 @@ namespace CaltaTor.MicomTool.Update.Entity
         /// </exception>
         public static LastExecutedUpdateEntityCollection Load()
         {
-            Object o = Serializer.Load(
-                LastExecutedUpdateEntityCollection.filePath,
-                typeof(LastExecutedUpdateEntityCollection));
-
             // A file of another type gives null here instead of throwing, so callers must check
             // for null.
-            return o as LastExecutedUpdateEntityCollection;
+            return Serializer.Load(
+                LastExecutedUpdateEntityCollection.filePath,
+                typeof(LastExecutedUpdateEntityCollection)) as LastExecutedUpdateEntityCollection;
         }
 
         /// <summary>
