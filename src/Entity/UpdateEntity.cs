@@ -701,7 +701,7 @@ namespace CaltaTor.MicomTool.Update.Entity
         }
 
         /// <summary>
-        /// Aborts downloading this update about the timeout issue in the authenticationE for the proxy server.
+        /// Aborts downloading this update about the timeout issue in the authentication for the proxy server.
         /// </summary>
         /// <param name="messageBody">Specify a string for UpdateEntity.MessageBody initial value when the timeout occurred in an authentication for the proxy server.</param>
         /// <param name="messageTitle">Specify a string for UpdateEntity.MessageTitle initial value when the timeout occurred in an authentication for the proxy server.</param>
@@ -920,7 +920,7 @@ namespace CaltaTor.MicomTool.Update.Entity
         }
 
         /// <summary>
-        /// Adds an event handler to this and singletonProvider for installation.
+        /// Adds an event handler to this and PrivilegedInstallClient for installation.
         /// </summary>
         private void addInstallEventHandler()
         {
@@ -929,7 +929,7 @@ namespace CaltaTor.MicomTool.Update.Entity
         }
 
         /// <summary>
-        /// Removes an event handler to this and singletonProvider for installation.
+        /// Removes an event handler to this and PrivilegedInstallClient for installation.
         /// </summary>
         private void removeInstallEventHandler()
         {
