@@ -7,7 +7,7 @@ using System.Globalization;
 namespace CaltaTor.MicomTool.Update.Entity.Conditions
 {
     /// <summary>
-    /// 文字列を使用する <see cref="IUpdateCondition" />の基本型となる抽象クラス
+    /// 文字列を使用する <see cref="AbstractUpdateConditionBase" />の基本型となる抽象クラス
     /// </summary>
     [Serializable]
     [XmlInclude(typeof(OperatingSystemVersionStringCondition))]
