@@ -65,7 +65,7 @@ namespace CaltaTor.MicomTool.Update.Entity
         /// コレクションにフィルタを追加します。追加したときに最大数を超えていたら追加した順に取り除かれます。
         /// </summary>
         /// <param name="item">追加するフィルタの設定</param>
-        public void Add(DeviceFilter item)
+        public new void Add(DeviceFilter item)
         {
             // Null or empty filters are ignored without error. A duplicate key makes base.Add
             // throw ArgumentException.
@@ -86,7 +86,7 @@ namespace CaltaTor.MicomTool.Update.Entity
         /// </summary>
         /// <param name="index">要素の挿入先のインデックス</param>
         /// <param name="item">挿入するフィルタの設定</param>
-        public void Insert(int index, DeviceFilter item)
+        public new void Insert(int index, DeviceFilter item)
         {
             if (item != null && !item.IsEmpty)
             {
