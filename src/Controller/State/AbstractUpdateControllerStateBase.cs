@@ -425,10 +425,10 @@ namespace CaltaTor.MicomTool.Update.Controller.State
 			string directory = GuiController.AskCopyDestination();
 			if(!string.IsNullOrEmpty(directory))
 			{
-				// processedPaths starts with every requested path, and each path is removed when
+				// remainingPaths starts with every requested path, and each path is removed when
 				// its copy succeeds. What remains is handed to ShowHistory so that unfinished
 				// files stay selected.
-				List<string> processedPaths = new List<string>(paths);
+				List<string> remainingPaths = new List<string>(paths);
 				foreach(string sourcePath in paths)
 				{
 					string destinationPath = Path.Combine(directory, Path.GetFileName(sourcePath));
@@ -446,7 +446,7 @@ namespace CaltaTor.MicomTool.Update.Controller.State
 							Microsoft.VisualBasic.FileIO.FileSystem.CopyFile(sourcePath, destinationPath, Microsoft.VisualBasic.FileIO.UIOption.AllDialogs, Microsoft.VisualBasic.FileIO.UICancelOption.ThrowException);
 							isSucceed = true;
 							
-							processedPaths.Remove(sourcePath);
+							remainingPaths.Remove(sourcePath);
 						}
 						catch(IOException)
 						{
@@ -470,12 +470,12 @@ namespace CaltaTor.MicomTool.Update.Controller.State
 					{
 						GuiController.ShowErrorMessage(LibraryMessage.GetMessageBody(LibraryMessageNumbers.FileModifyException, destinationPath), LibraryMessage.GetMessageTitle(LibraryMessageNumbers.FileModifyException));
 						// The loop stops at the first failure. Later paths are not tried and stay
-						// in processedPaths, so they remain selected.
+						// in remainingPaths, so they remain selected.
 						break;
 					}
 				}
 				
-				ShowHistory(context, processedPaths);
+				ShowHistory(context, remainingPaths);
 			}
 		}
 		
@@ -488,7 +488,7 @@ namespace CaltaTor.MicomTool.Update.Controller.State
 			// 確認ダイアログ
 			if(GuiController.RequestAgreement(LibraryMessage.GetMessageBody(LibraryMessageNumbers.HistoryConfirmDelete), LibraryMessage.GetMessageTitle(LibraryMessageNumbers.HistoryConfirmDelete), true))
 			{
-				List<string> processedPaths = new List<string>(paths);
+				List<string> remainingPaths = new List<string>(paths);
 				foreach(string path in paths)
 				{
 					bool isSucceed = false;
@@ -499,7 +499,7 @@ namespace CaltaTor.MicomTool.Update.Controller.State
 					{
 						// ファイルが存在しないので、何もしない。
 						isSucceed = true;
-						processedPaths.Remove(path);
+						remainingPaths.Remove(path);
 					}
 					else
 					{
@@ -509,7 +509,7 @@ namespace CaltaTor.MicomTool.Update.Controller.State
 							// everything else in it, not just the file.
 							Directory.Delete(Path.GetDirectoryName(path), true);
 							isSucceed = true;
-							processedPaths.Remove(path);
+							remainingPaths.Remove(path);
 						}
 						catch(DirectoryNotFoundException)
 						{
@@ -538,11 +538,11 @@ namespace CaltaTor.MicomTool.Update.Controller.State
 					}
 				}
 				
-				// Only the paths that were removed from processedPaths, meaning deleted or already
+				// Only the paths that were removed from remainingPaths, meaning deleted or already
 				// missing, lose their path on the entity. Failed and untried paths keep theirs.
 				foreach(UpdateEntity entity in context.ExecutedEntitiesHistory)
 				{
-					if(paths.Contains(entity.DownloadedFilePath) && !processedPaths.Contains(entity.DownloadedFilePath))
+					if(paths.Contains(entity.DownloadedFilePath) && !remainingPaths.Contains(entity.DownloadedFilePath))
 					{
 						entity.DownloadedFilePath = null;
 					}
@@ -550,7 +550,7 @@ namespace CaltaTor.MicomTool.Update.Controller.State
 				
 				foreach(UpdateEntity entity in context.LastExecutedEntities)
 				{
-					if(paths.Contains(entity.DownloadedFilePath) && !processedPaths.Contains(entity.DownloadedFilePath))
+					if(paths.Contains(entity.DownloadedFilePath) && !remainingPaths.Contains(entity.DownloadedFilePath))
 					{
 						entity.DownloadedFilePath = null;
 					}
@@ -571,7 +571,7 @@ namespace CaltaTor.MicomTool.Update.Controller.State
 					// 履歴呼び出しでアクセスできなければ意味がないため）、よそに退避してここではエラーの通知に留める。
 				}
 
-				ShowHistory(context, processedPaths);
+				ShowHistory(context, remainingPaths);
 			}
 		}
 
