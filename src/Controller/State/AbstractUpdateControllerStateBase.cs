@@ -713,9 +713,9 @@ namespace CaltaTor.MicomTool.Update.Controller.State
 			// entity is excluded. If Others were NotifyOnly, only Tools entities would be taken.
 			if(hasAutoDownloadOthers)
 			{
-				Collection<UpdateEntity> selectedEntities = context.ReceivedEntities.GetSelectableEntities(context.CurrentFilter);
+				Collection<UpdateEntity> selectableEntities = context.ReceivedEntities.GetSelectableEntities(context.CurrentFilter);
 				targets = new Collection<UpdateEntity>();
-				foreach(UpdateEntity entity in selectedEntities)
+				foreach(UpdateEntity entity in selectableEntities)
 				{
 					if(noDownloadCategories.Contains(entity.Category))
 					{
@@ -772,9 +772,9 @@ namespace CaltaTor.MicomTool.Update.Controller.State
 			Collection<UpdateEntity> targets;
 			if(hasAutoNotifyOthers)
 			{
-				Collection<UpdateEntity> selectedEntities = context.ReceivedEntities.GetSelectableEntities(context.CurrentFilter);
+				Collection<UpdateEntity> selectableEntities = context.ReceivedEntities.GetSelectableEntities(context.CurrentFilter);
 				targets = new Collection<UpdateEntity>();
-				foreach(UpdateEntity entity in selectedEntities)
+				foreach(UpdateEntity entity in selectableEntities)
 				{
 					if(noNotifyCategories.Contains(entity.Category))
 					{
@@ -942,7 +942,7 @@ namespace CaltaTor.MicomTool.Update.Controller.State
 			context.Gui.HideMenu(false, true, true, false);
 			
 			
-			List<UpdateResultItem> entities = new List<UpdateResultItem>();
+			List<UpdateResultItem> resultItems = new List<UpdateResultItem>();
 			bool isRebootRequired = false;
 			
 			foreach(UpdateEntity entity in context.LastExecutedEntities)
@@ -952,7 +952,7 @@ namespace CaltaTor.MicomTool.Update.Controller.State
 				isRebootRequired |= entity.IsRebootRequired;
 				try
 				{
-					entities.Insert(0, CreateUpdateResultItem(entity));
+					resultItems.Insert(0, CreateUpdateResultItem(entity));
 				}
 				catch(ArgumentException)
 				{
@@ -963,11 +963,11 @@ namespace CaltaTor.MicomTool.Update.Controller.State
 			
 			if(isRebootRequired)
 			{
-				context.Gui.ShowUpdateResult(new ReadOnlyCollection<UpdateResultItem>(entities), LibraryMessage.GetMessageBody(LibraryMessageNumbers.ResultRequireWindowsRestart), LibraryMessage.GetMessageTitle(LibraryMessageNumbers.ResultRequireWindowsRestart));
+				context.Gui.ShowUpdateResult(new ReadOnlyCollection<UpdateResultItem>(resultItems), LibraryMessage.GetMessageBody(LibraryMessageNumbers.ResultRequireWindowsRestart), LibraryMessage.GetMessageTitle(LibraryMessageNumbers.ResultRequireWindowsRestart));
 			}
 			else
 			{
-				context.Gui.ShowUpdateResult(new ReadOnlyCollection<UpdateResultItem>(entities));
+				context.Gui.ShowUpdateResult(new ReadOnlyCollection<UpdateResultItem>(resultItems));
 			}
 		}
 		
