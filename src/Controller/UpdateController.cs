@@ -365,8 +365,8 @@ namespace CaltaTor.MicomTool.Update.Controller
                 // Without a suspended update-manager installation, the update manager itself is
                 // started with the resume arguments. Otherwise the updater is started, but only
                 // after its downloaded installer passes the trust check.
-                var used = this.lastExecutedEntities.SuspendedUpdateManagerInstallation;
-                if ( null == used )
+                var suspendedUpdateManager = this.lastExecutedEntities.SuspendedUpdateManagerInstallation;
+                if ( null == suspendedUpdateManager )
                 {
 
                     processInfo.FileName = UpdateManagerEnvironment.GetInstalledFilePath(InstalledFilePath.UpdateManager);
@@ -376,7 +376,7 @@ namespace CaltaTor.MicomTool.Update.Controller
                 {
                     try
                     {
-                        if ( false == Installer.IsTrusted( used.DownloadedFilePath ) )
+                        if ( false == Installer.IsTrusted( suspendedUpdateManager.DownloadedFilePath ) )
                         {
                             GuiController.ShowErrorMessage(
                               LibraryMessage.GetMessageBody( LibraryMessageNumbers.InstallUntrustedInstaller ),
@@ -896,13 +896,13 @@ namespace CaltaTor.MicomTool.Update.Controller
             var items = new List<OptionItem>();
             // Each auto-update entry produces one option row, in the same order as the stored
             // options.
-            foreach ( AutoUpdateOption i in this.option.AutoUpdate )
+            foreach ( AutoUpdateOption autoUpdate in this.option.AutoUpdate )
             {
                 var item = new OptionItem();
                 item.Category
                     = AutoUpdateOption.GetDisplayedOptionCategoryName(
-                        UpdateEntity.GetCategoryName( i.Category ) );
-                switch ( i.Action )
+                        UpdateEntity.GetCategoryName( autoUpdate.Category ) );
+                switch ( autoUpdate.Action )
                 {
                     case AutoUpdateAction.DownloadAndNotify:
                         item.Action = AutoUpdateActionChoice.DownloadAndNotify;
