@@ -260,8 +260,7 @@ namespace CaltaTor.MicomTool.Update.Controller
                 GuiController.ShowErrorMessage( e.MessageBody, e.MessageTitle );
                 return;
             }
-            var changingOption = new State.ChangingOption();
-            this.state = changingOption;
+            this.state = new State.ChangingOption();
             using ( this.gui = new GuiController() )
             {
                 this.addGuiEventHandler();
