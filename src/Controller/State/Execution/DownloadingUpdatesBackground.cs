@@ -176,9 +176,8 @@ namespace CaltaTor.MicomTool.Update.Controller.State.Execution
 			{
 				// On cancel, every queued entity is aborted, not only the current one, and then
 				// the flow finishes as if downloading had completed.
-				foreach (var updating in context.ExecutingEntities.Downloading)
+				foreach (var target in context.ExecutingEntities.Downloading)
 				{
-					var target = updating;
 					var message = LibraryMessage.GetMessageBody(LibraryMessageNumbers.WebExceptionProxyAuthenticationCancel, new[] { exception.RequiredProxyHost });
 					target.AbortDownloadByProxyAuthenticationFailure(message, LibraryMessage.GetMessageTitle(LibraryMessageNumbers.WebExceptionProxyAuthenticationCancel), LibraryMessage.GetInlineMessage(LibraryMessageNumbers.WebExceptionProxyAuthenticationCancel, new[] { exception.RequiredProxyHost }));
 				}
