@@ -135,9 +135,9 @@ namespace CaltaTor.MicomTool.Update.Controller.State.Execution
 				bool isNewDownloaded = false;
 
 				// Any one new entity is enough to report true; the loop does not stop early.
-				foreach (UpdateEntity up in notifiableEntities)
+				foreach (UpdateEntity notifiableEntity in notifiableEntities)
 				{
-					if (up.IsNew)
+					if (notifiableEntity.IsNew)
 					{
 						isNewDownloaded = true;
 					}
@@ -204,9 +204,9 @@ namespace CaltaTor.MicomTool.Update.Controller.State.Execution
 				// 新しくダウンロードしたものがあるかどうかを呼び出し元に通知する
 				bool isNewDownloaded = false;
 
-				foreach (UpdateEntity up in notifiableEntities)
+				foreach (UpdateEntity notifiableEntity in notifiableEntities)
 				{
-					if (up.IsNew)
+					if (notifiableEntity.IsNew)
 					{
 						isNewDownloaded = true;
 					}
