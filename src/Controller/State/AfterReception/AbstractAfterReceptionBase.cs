@@ -17,7 +17,7 @@ namespace CaltaTor.MicomTool.Update.Controller.State.AfterReception
         #region メソッド
 
         /// <summary>
-        /// <see cref="IUpdateGui">GUI</see>を実行してフィルタリング結果を表示中の
+        /// <see cref="GuiController">GUI</see>を実行してフィルタリング結果を表示中の
         /// 状態への遷移・実行を行います
         /// </summary>
         /// <param name="context">
@@ -35,7 +35,7 @@ namespace CaltaTor.MicomTool.Update.Controller.State.AfterReception
         }
 
         /// <summary>
-        /// <see cref="IUpdateGui">GUI</see>のダウンロードとインストールのための
+        /// <see cref="GuiController">GUI</see>のダウンロードとインストールのための
         /// ページの表示を開始し、ダウンロードとインストールが選択可能な状態への
         /// 遷移を行います。
         /// </summary>
@@ -94,7 +94,7 @@ namespace CaltaTor.MicomTool.Update.Controller.State.AfterReception
         }
 
         /// <summary>
-        /// <see cref="IUpdateGui">GUI</see>のダウンロードのみのためのページの表示を開始し、
+        /// <see cref="GuiController">GUI</see>のダウンロードのみのためのページの表示を開始し、
         /// ダウンロードのみが選択可能な状態への遷移を行います。
         /// </summary>
         /// <param name="context"><see cref="IUpdateControllerContext" />オブジェクト</param>

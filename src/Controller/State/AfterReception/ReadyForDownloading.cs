@@ -10,7 +10,7 @@ using CaltaTor.MicomTool.Update.Properties;
 namespace CaltaTor.MicomTool.Update.Controller.State.AfterReception
 {
     /// <summary>
-    /// <c cref="IUpdateGui">GUI</c>のダウンロードのみのためのページが表示中の状態を表すクラス
+    /// <c cref="GuiController">GUI</c>のダウンロードのみのためのページが表示中の状態を表すクラス
     /// </summary>
     public class ReadyForDownloading : AbstractAfterReceptionBase
     {

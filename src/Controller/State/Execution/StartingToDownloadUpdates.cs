@@ -17,7 +17,7 @@ namespace CaltaTor.MicomTool.Update.Controller.State.Execution {
         /// <param name="context">
         /// The update controller context.
         /// </param>
-        /// <seealso cref="AbstractFrameworkForm.ShownUpdateProgress"/>
+        /// <seealso cref="Gui.GuiController.ShownUpdateProgress"/>
         internal override void HandleShownUpdateProgress(IUpdateControllerContext context) {
             // All pending downloads finish before any install starts; each download goes through
             // the downloading state.
