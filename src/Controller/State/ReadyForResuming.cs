@@ -63,7 +63,7 @@ namespace CaltaTor.MicomTool.Update.Controller.State
                     // ミューテックスの開放
                     UpdateManagerEnvironment.ExecutionRight.ReleaseMutex();
                     // エラーメッセージを表示
-                    Update.Gui.GuiController.ShowErrorMessage(e.MessageBody, e.MessageTitle);
+                    GuiController.ShowErrorMessage(e.MessageBody, e.MessageTitle);
                     return;
                 }
 
