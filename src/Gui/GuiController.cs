@@ -399,9 +399,9 @@ namespace CaltaTor.MicomTool.Update.Gui
 
         public bool RequestCredential(string targetName, string title, string message, out string userName, out SecureString password)
         {
-            string __userName = null;
-            SecureString __password = null;
-            System.Windows.Forms.DialogResult __dialogResult = System.Windows.Forms.DialogResult.Cancel;
+            string enteredUserName = null;
+            SecureString enteredPassword = null;
+            System.Windows.Forms.DialogResult dialogResult = System.Windows.Forms.DialogResult.Cancel;
             if (this.formUpdateManager != null)
             {
                 // Invoke blocks until the credential dialog closes, so the locals hold the
@@ -411,13 +411,13 @@ namespace CaltaTor.MicomTool.Update.Gui
                 {
                     using (PromptForCredential promptForCredential = new PromptForCredential())
                     {
-                        __dialogResult = promptForCredential.ShowCredentialDialog(this.formUpdateManager, targetName, title, message, ref __userName, ref __password);
+                        dialogResult = promptForCredential.ShowCredentialDialog(this.formUpdateManager, targetName, title, message, ref enteredUserName, ref enteredPassword);
                     }
                 });
             }
-            userName = __userName;
-            password = __password;
-            return __dialogResult == System.Windows.Forms.DialogResult.OK;
+            userName = enteredUserName;
+            password = enteredPassword;
+            return dialogResult == System.Windows.Forms.DialogResult.OK;
         }
 
         public static void ShowErrorMessage(string message, string title)
