@@ -21,15 +21,11 @@ namespace CaltaTor.MicomTool.Update.Gui.Forms.Pages
         /// </summary>
         public void Show()
         {
-            string title;
-
             try
             {
                 // 表示内容を設定
-                title = Resources.HomePageTitle;
-
                 // SetTitle and SetBody exceptions propagate unchanged to the caller.
-                this.SetTitle(title);
+                this.SetTitle(Resources.HomePageTitle);
                 this.SetBody(Resources.HomePageDivMain);
             }
             catch (InvalidOperationException)
