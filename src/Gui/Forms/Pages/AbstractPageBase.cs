@@ -187,15 +187,15 @@ namespace CaltaTor.MicomTool.Update.Gui.Forms.Pages
                 throw new ArgumentNullException("selectedItems");
             }
 
-            System.Collections.Generic.List<string> identifierList = new System.Collections.Generic.List<string>();
+            System.Collections.Generic.List<string> pathList = new System.Collections.Generic.List<string>();
 
             foreach (UpdateResultItem item in selectedItems)
             {
-                identifierList.Add(item.DownloadedFilePath);
+                pathList.Add(item.DownloadedFilePath);
             }
 
             {
-                UpdateHistoryTableCopyingEventArgs e = new UpdateHistoryTableCopyingEventArgs(identifierList);
+                UpdateHistoryTableCopyingEventArgs e = new UpdateHistoryTableCopyingEventArgs(pathList);
                 this.UpdateHistoryTableCopying(this, e);
             }
 
@@ -213,15 +213,15 @@ namespace CaltaTor.MicomTool.Update.Gui.Forms.Pages
                 throw new ArgumentNullException("selectedItems");
             }
 
-            System.Collections.Generic.List<string> identifierList = new System.Collections.Generic.List<string>();
+            System.Collections.Generic.List<string> pathList = new System.Collections.Generic.List<string>();
 
             foreach (UpdateResultItem item in selectedItems)
             {
-                identifierList.Add(item.DownloadedFilePath);
+                pathList.Add(item.DownloadedFilePath);
             }
 
             {
-                UpdateHistoryTableDeletingEventArgs e = new UpdateHistoryTableDeletingEventArgs (identifierList);
+                UpdateHistoryTableDeletingEventArgs e = new UpdateHistoryTableDeletingEventArgs (pathList);
                 this.UpdateHistoryTableDeleting(this, e);
             }
 
