@@ -48,10 +48,10 @@ namespace CaltaTor.MicomTool.Update.Gui.Forms.Pages
 			}
 
 			// エラー内容設定
-			var message_p = Document.GetElementById(ID_P_MESSAGE);
+			var messageElement = Document.GetElementById(ID_P_MESSAGE);
 			// The message is set through InnerText, so markup in it is shown as text and not
 			// parsed.
-			if (message_p != null) message_p.InnerText = message;
+			if (messageElement != null) messageElement.InnerText = message;
 
 			// 再チェックするボタンのイベント処理追加
 			var retry = Document.GetElementById(ID_INPUT_RETRY);
