@@ -28,11 +28,11 @@ namespace CaltaTor.MicomTool.Update.Gui.Forms.Pages {
             }
             // Looks up the logo anchor by its fixed id; if the page has no such element, the
             // header stays unclickable and nothing is thrown.
-            HtmlElement h = document.GetElementById(ID_A_ELMEREX_LOGO);
-            if (h != null) {
+            HtmlElement logo = document.GetElementById(ID_A_ELMEREX_LOGO);
+            if (logo != null) {
                 // The handler is attached each time a document is set, so it must be called once
                 // per loaded document or the click will raise the navigation event several times.
-                h.Click += handleHtmlClickEvent;
+                logo.Click += handleHtmlClickEvent;
             }
         }
         /// <summary>
@@ -47,14 +47,14 @@ namespace CaltaTor.MicomTool.Update.Gui.Forms.Pages {
         private void handleHtmlClickEvent(object sender, HtmlElementEventArgs e) {
             // The following event handlings do not throw exception basically because necessary parameter checks are finished.
             if (e != null) {
-                HtmlElement se = sender as HtmlElement;
-                if (se != null) {
+                HtmlElement anchor = sender as HtmlElement;
+                if (anchor != null) {
                     try {
                         NavigatingWebEventArgs args = new NavigatingWebEventArgs();
                         // The href must be an absolute URI, since the Uri constructor is given no
                         // base; a relative or special-format value throws UriFormatException and
                         // no navigation event is raised.
-                        args.Destination = new Uri(se.GetAttribute("href"));
+                        args.Destination = new Uri(anchor.GetAttribute("href"));
                         RaiseNavigatingWebEvent(args);
                     } catch (UriFormatException) {
                         // The UriFormatException will catch, because there are cases in which the URI to be displayed is a
