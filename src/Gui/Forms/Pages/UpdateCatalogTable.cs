@@ -531,10 +531,10 @@ namespace CaltaTor.MicomTool.Update.Gui.Forms.Pages
                     // The browser's own navigation is cancelled and the URI is passed to
                     // NavigatingWeb listeners instead.
                     e.ReturnValue = false;
-                    NavigatingWebEventArgs ew =
+                    NavigatingWebEventArgs navigatingArgs =
                         new NavigatingWebEventArgs();
-                    ew.Destination = item.DetailedInformationUri;
-                    this.NavigatingWeb(this, ew);
+                    navigatingArgs.Destination = item.DetailedInformationUri;
+                    this.NavigatingWeb(this, navigatingArgs);
                     return;
                 };
                 pDetail.AppendChild(aDetail);
@@ -551,12 +551,12 @@ namespace CaltaTor.MicomTool.Update.Gui.Forms.Pages
                 hideButton.Click += delegate(
                     Object sender, HtmlElementEventArgs e)
                 {
-                    UpdateCatalogItemEventArgs ie =
+                    UpdateCatalogItemEventArgs hidingArgs =
                         new UpdateCatalogItemEventArgs();
-                    ie.Item = item.Id;
+                    hidingArgs.Item = item.Id;
                     // Only raises HidingItem. Actually hiding the item is left to the handler,
                     // which can call Hide.
-                    this.HidingItem(this, ie);
+                    this.HidingItem(this, hidingArgs);
                     return;
                 };
                 pHide.AppendChild(hideButton);
