@@ -2,7 +2,7 @@ using System;
 
 namespace CaltaTor.MicomTool.Update.Gui {
     /// <summary>
-    ///     サーバー通信の結果として開始される <see cref="UpdateController.NavigatedWeb" /> のイベントデータが含まれています。
+    ///     サーバー通信の結果として開始される <see cref="GuiController.NavigatingWeb" /> のイベントデータが含まれています。
     /// </summary>
     public class NavigatingWebEventArgs : EventArgs {
         /// <summary>

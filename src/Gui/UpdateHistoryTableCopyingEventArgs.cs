@@ -33,7 +33,7 @@ namespace CaltaTor.MicomTool.Update.Gui
 		#endregion
 		
 		#region Properties
-		/// <summary>引数付きコンストラクタでセットされた<see cref="ReadOnlyCollection&lt;string&gt;"/>型のファイルパスリストを返します。</summary>
+		/// <summary>引数付きコンストラクタでセットされた<see cref="ReadOnlyCollection{T}"/>型のファイルパスリストを返します。</summary>
 		public ReadOnlyCollection<string> Paths
         {
 			get

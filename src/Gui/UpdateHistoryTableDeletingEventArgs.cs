@@ -6,7 +6,7 @@ namespace CaltaTor.MicomTool.Update.Gui
 
     /// <summary>
     /// <see cref="EventArgs"/> 型の派生クラスです。<see cref="UpdateHistoryTableDeletingEventArgs"/> の情報を格納します。
-    /// <para>このクラスは更新履歴コントロールの <see cref="Widget.UpdateHistoryTable.DeletingRow"/> イベントで使用します。</para>
+    /// <para>このクラスは更新履歴コントロールの <see cref="Forms.Pages.AbstractPageBase.UpdateHistoryTableDeleting"/> イベントで使用します。</para>
     /// </summary>
     public class UpdateHistoryTableDeletingEventArgs : EventArgs
     {

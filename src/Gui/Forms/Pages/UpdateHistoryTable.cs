@@ -101,7 +101,7 @@ namespace CaltaTor.MicomTool.Update.Gui.Forms.Pages
         /// <exception cref="System.ArgumentNullException">
         /// A null were specified for the history.
         /// </exception>
-        /// <exception cref="CaltaTor.MicomTool.Update.Gui.Forms.Pages.InternalErrorException">
+        /// <exception cref="System.ArgumentException">
         /// A null was contained in the history.
         /// </exception>
         internal void CreateTable(ReadOnlyCollection<UpdateResultItem> history)
