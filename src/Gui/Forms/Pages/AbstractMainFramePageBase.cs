@@ -163,8 +163,8 @@ namespace CaltaTor.MicomTool.Update.Gui.Forms.Pages
                     }
                 }
 
-                // The format receives the item count as argument 0 and the byte total as argument
-                // 1.
+                // The format receives the item count as argument 0 and the total size in kilobytes
+                // as argument 1.
                 totalElement.InnerText = string.Format(
                     CultureInfo.InvariantCulture,
                     Resources.TotalDownloadSize,
