@@ -56,7 +56,7 @@ namespace CaltaTor.MicomTool.Update.Gui.Forms.Pages
             HtmlElement revisionElement = document.GetElementById(FooterPage.ID_P_VERSION);
             if (revisionElement != null)
             {
-                // The text comes from the assembly attributes of this executable, not from
+                // The text comes from the assembly attributes of this library, not from
                 // resources.
                 Attribute descriptionAttribute =
                     Attribute.GetCustomAttribute(
