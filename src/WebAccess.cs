@@ -53,7 +53,7 @@ namespace CaltaTor.MicomTool.Update
         /// </summary>
         public WebAccess()
         {
-            this.downloadBuffer = new byte[1024];
+            this.downloadBuffer = new byte[FILE_BUFFER_SIZE];
             this.downloadHeadTimeout = 100000;
             this.downloadGetTimeout = 300000;
         }
@@ -155,7 +155,7 @@ namespace CaltaTor.MicomTool.Update
                     {
                         this.DownloadedSize = 0L;
                     }
-                    else if (num < expectedFileSizeMaximum && num < 2147483647L)
+                    else if (num < expectedFileSizeMaximum && num < int.MaxValue)
                     {
                         // AddRange takes an int here, hence the int.MaxValue guard. Resuming
                         // applies only when the partial file is shorter than the maximum expected
@@ -390,13 +390,13 @@ namespace CaltaTor.MicomTool.Update
                     // The buffer is one char larger than the limit so an overlong file can be told
                     // apart. At most 2087 chars are read, and a URI of up to 2085 chars is
                     // accepted.
-                    char[] array = new char[2087];
+                    char[] array = new char[MAX_BASE_URI_FILE_SIZE + 1];
                     try
                     {
                         using (StreamReader streamReader = new StreamReader(WebAccess.alternativeBaseUriFile))
                         {
                             int num = streamReader.ReadBlock(array, 0, array.Length);
-                            if (num < 2086)
+                            if (num < MAX_BASE_URI_FILE_SIZE)
                             {
                                 WebAccess.baseUri = new Uri(new string(array, 0, num), UriKind.Absolute);
                             }
@@ -562,7 +562,7 @@ namespace CaltaTor.MicomTool.Update
                 // Progress fires only when the whole percentage rises and at least 1,048,576 bytes
                 // have arrived since the last report. On a 50 MiB body, for example, that gives
                 // roughly one event per two percent.
-                if (webAccess.downloadProgressPercentage < num2 && 1048576L <= webAccess.DownloadedSize - webAccess.downloadProgressSize)
+                if (webAccess.downloadProgressPercentage < num2 && UNIT_OF_DOWNLOAD_PROGRESS <= webAccess.DownloadedSize - webAccess.downloadProgressSize)
                 {
                     // No null check is made, so a DownloadProgressChanged handler must be attached
                     // before a download large enough to report progress.
@@ -694,7 +694,7 @@ namespace CaltaTor.MicomTool.Update
             // machine shares one ID. The base URI override is read from the per-user local path.
             CaltaTor.MicomTool.Update.WebAccess.userAgentGuidFile = System.IO.Path.Combine(UpdateManagerEnvironment.GetBasePath(BasePath.UpdateManagerCommonApplicationData), "GUID");
             CaltaTor.MicomTool.Update.WebAccess.proxyCredentials = CredentialCache.DefaultCredentials;
-            CaltaTor.MicomTool.Update.WebAccess.alternativeBaseUriFile = System.IO.Path.Combine(UpdateManagerEnvironment.GetBasePath(BasePath.UpdateManagerLocalApplicationData), "UpdateBaseUri");
+            CaltaTor.MicomTool.Update.WebAccess.alternativeBaseUriFile = System.IO.Path.Combine(UpdateManagerEnvironment.GetBasePath(BasePath.UpdateManagerLocalApplicationData), BASE_URI_FILE_NAME);
         }
     }
 }
