@@ -135,33 +135,33 @@ namespace CaltaTor.MicomTool.Update
             {
                 throw new WebAccessException(LibraryMessageNumbers.DownloadSourceInvalid, new string[0], ex);
             }
-            catch (NotSupportedException ex2)
+            catch (NotSupportedException ex)
             {
-                throw new WebAccessException(LibraryMessageNumbers.DownloadSourceInvalid, new string[0], ex2);
+                throw new WebAccessException(LibraryMessageNumbers.DownloadSourceInvalid, new string[0], ex);
             }
-            catch (SecurityException ex3)
+            catch (SecurityException ex)
             {
-                throw new WebAccessException(LibraryMessageNumbers.DownloadSecurityException, new string[0], ex3);
+                throw new WebAccessException(LibraryMessageNumbers.DownloadSecurityException, new string[0], ex);
             }
             if (File.Exists(filePath))
             {
                 try
                 {
                     FileInfo fileInfo = new FileInfo(filePath);
-                    long num = fileInfo.Length;
+                    long fileLength = fileInfo.Length;
                     // A file already at the exact expected size gets no range request and is
                     // downloaded again in full.
-                    if (num == expectedFileSizeMaximum && num == expectedFileSizeMinimum)
+                    if (fileLength == expectedFileSizeMaximum && fileLength == expectedFileSizeMinimum)
                     {
                         this.DownloadedSize = 0L;
                     }
-                    else if (num < expectedFileSizeMaximum && num < int.MaxValue)
+                    else if (fileLength < expectedFileSizeMaximum && fileLength < int.MaxValue)
                     {
                         // AddRange takes an int here, hence the int.MaxValue guard. Resuming
                         // applies only when the partial file is shorter than the maximum expected
                         // size.
-                        this.webRequest.AddRange((int)num);
-                        this.DownloadedSize = num;
+                        this.webRequest.AddRange((int)fileLength);
+                        this.DownloadedSize = fileLength;
                     }
                     else
                     {
@@ -178,38 +178,38 @@ namespace CaltaTor.MicomTool.Update
                 {
                     this.DownloadedSize = 0L;
                 }
-                catch (PathTooLongException ex4)
+                catch (PathTooLongException ex)
                 {
-                    throw new WebAccessException(LibraryMessageNumbers.DownloadDestinationPathTooLong, new string[0], ex4);
+                    throw new WebAccessException(LibraryMessageNumbers.DownloadDestinationPathTooLong, new string[0], ex);
                 }
-                catch (NotSupportedException ex5)
+                catch (NotSupportedException ex)
                 {
-                    throw new WebAccessException(LibraryMessageNumbers.DownloadDestinationNotSupported, new string[0], ex5);
+                    throw new WebAccessException(LibraryMessageNumbers.DownloadDestinationNotSupported, new string[0], ex);
                 }
-                catch (IOException ex6)
+                catch (IOException ex)
                 {
                     throw new WebAccessException(LibraryMessageNumbers.DownloadDestinationCannotRead, new string[] {
                         filePath
-                    }, ex6);
+                    }, ex);
                 }
-                catch (UnauthorizedAccessException ex7)
+                catch (UnauthorizedAccessException ex)
                 {
                     throw new WebAccessException(LibraryMessageNumbers.DownloadDestinationUnauthorisedAccess, new string[] {
                         filePath
-                    }, ex7);
+                    }, ex);
                 }
-                catch (SecurityException ex8)
+                catch (SecurityException ex)
                 {
-                    throw new WebAccessException(LibraryMessageNumbers.DownloadSecurityException, new string[0], ex8);
+                    throw new WebAccessException(LibraryMessageNumbers.DownloadSecurityException, new string[0], ex);
                 }
             }
             try
             {
                 this.webRequestResult = this.webRequest.BeginGetResponse(WebAccess.responseCallbackByRequest, this);
             }
-            catch (WebException ex9)
+            catch (WebException ex)
             {
-                throw WebAccessException.ConvertFromWebException(ex9, false);
+                throw WebAccessException.ConvertFromWebException(ex, false);
             }
             // This timer watches only the wait for response headers, for 100 seconds, and fires
             // once. The body reads rely on ReadWriteTimeout instead.
@@ -390,15 +390,15 @@ namespace CaltaTor.MicomTool.Update
                     // The buffer is one char larger than the limit so an overlong file can be told
                     // apart. At most 2087 chars are read, and a URI of up to 2085 chars is
                     // accepted.
-                    char[] array = new char[MAX_BASE_URI_FILE_SIZE + 1];
+                    char[] buffer = new char[MAX_BASE_URI_FILE_SIZE + 1];
                     try
                     {
                         using (StreamReader streamReader = new StreamReader(WebAccess.alternativeBaseUriFile))
                         {
-                            int num = streamReader.ReadBlock(array, 0, array.Length);
-                            if (num < MAX_BASE_URI_FILE_SIZE)
+                            int length = streamReader.ReadBlock(buffer, 0, buffer.Length);
+                            if (length < MAX_BASE_URI_FILE_SIZE)
                             {
-                                WebAccess.baseUri = new Uri(new string(array, 0, num), UriKind.Absolute);
+                                WebAccess.baseUri = new Uri(new string(buffer, 0, length), UriKind.Absolute);
                             }
                         }
                     }
@@ -440,12 +440,12 @@ namespace CaltaTor.MicomTool.Update
                 webAccess.riseDownloadFileCompletedEvent(new WebAccessException(LibraryMessageNumbers.DownloadIOError, new string[0], ex), false);
                 return;
             }
-            catch (WebException ex2)
+            catch (WebException ex)
             {
                 // An abort counts as a cancellation only when CancelDownload caused it; an abort
                 // from the head timeout sets timedOut first and is reported as an error.
-                bool flag = !webAccess.timedOut && ex2.Status == WebExceptionStatus.RequestCanceled;
-                webAccess.riseDownloadFileCompletedEvent(WebAccessException.ConvertFromWebException(ex2, flag), flag);
+                bool canceled = !webAccess.timedOut && ex.Status == WebExceptionStatus.RequestCanceled;
+                webAccess.riseDownloadFileCompletedEvent(WebAccessException.ConvertFromWebException(ex, canceled), canceled);
                 return;
             }
             // A 206 response's ContentLength counts only the bytes after the range start, so both
@@ -490,35 +490,35 @@ namespace CaltaTor.MicomTool.Update
                     webAccess.fileStream = new FileStream(webAccess.DownloadDestination, FileMode.Create);
                 }
             }
-            catch (FileNotFoundException ex3)
+            catch (FileNotFoundException ex)
             {
-                webAccess.riseDownloadFileCompletedEvent(new WebAccessException(LibraryMessageNumbers.DownloadDestinationFileNotFound, new string[0], ex3), false);
+                webAccess.riseDownloadFileCompletedEvent(new WebAccessException(LibraryMessageNumbers.DownloadDestinationFileNotFound, new string[0], ex), false);
                 return;
             }
-            catch (DirectoryNotFoundException ex4)
+            catch (DirectoryNotFoundException ex)
             {
                 webAccess.riseDownloadFileCompletedEvent(new WebAccessException(LibraryMessageNumbers.DownloadDestinationDirectoryNotFound, new string[] {
                     webAccess.DownloadDestination
-                }, ex4), false);
+                }, ex), false);
                 return;
             }
-            catch (IOException ex5)
+            catch (IOException ex)
             {
                 webAccess.riseDownloadFileCompletedEvent(new WebAccessException(LibraryMessageNumbers.DownloadDestinationCannotWrite, new string[] {
                     webAccess.DownloadDestination
-                }, ex5), false);
+                }, ex), false);
                 return;
             }
-            catch (UnauthorizedAccessException ex6)
+            catch (UnauthorizedAccessException ex)
             {
                 webAccess.riseDownloadFileCompletedEvent(new WebAccessException(LibraryMessageNumbers.DownloadDestinationUnauthorisedAccess, new string[] {
                     webAccess.DownloadDestination
-                }, ex6), false);
+                }, ex), false);
                 return;
             }
-            catch (SecurityException ex7)
+            catch (SecurityException ex)
             {
-                webAccess.riseDownloadFileCompletedEvent(new WebAccessException(LibraryMessageNumbers.DownloadSecurityException, new string[0], ex7), false);
+                webAccess.riseDownloadFileCompletedEvent(new WebAccessException(LibraryMessageNumbers.DownloadSecurityException, new string[0], ex), false);
                 return;
             }
             webAccess.downloadStream = webAccess.webResponse.GetResponseStream();
@@ -528,46 +528,46 @@ namespace CaltaTor.MicomTool.Update
         private static void responseCallbackByResponse(IAsyncResult result)
         {
             WebAccess webAccess = result.AsyncState as WebAccess;
-            int num;
+            int bytesRead;
             try
             {
-                num = webAccess.downloadStream.EndRead(result);
+                bytesRead = webAccess.downloadStream.EndRead(result);
             }
             catch (IOException ex)
             {
                 webAccess.riseDownloadFileCompletedEvent(new WebAccessException(LibraryMessageNumbers.DownloadIOError, new string[0], ex), false);
                 return;
             }
-            catch (WebException ex2)
+            catch (WebException ex)
             {
-                bool flag = !webAccess.timedOut && ex2.Status == WebExceptionStatus.RequestCanceled;
-                webAccess.riseDownloadFileCompletedEvent(WebAccessException.ConvertFromWebException(ex2, flag), flag);
+                bool canceled = !webAccess.timedOut && ex.Status == WebExceptionStatus.RequestCanceled;
+                webAccess.riseDownloadFileCompletedEvent(WebAccessException.ConvertFromWebException(ex, canceled), canceled);
                 return;
             }
-            if (0 < num)
+            if (0 < bytesRead)
             {
                 try
                 {
-                    webAccess.fileStream.Write(webAccess.downloadBuffer, 0, num);
+                    webAccess.fileStream.Write(webAccess.downloadBuffer, 0, bytesRead);
                 }
-                catch (IOException ex3)
+                catch (IOException ex)
                 {
                     webAccess.riseDownloadFileCompletedEvent(new WebAccessException(LibraryMessageNumbers.DownloadDestinationCannotWrite, new string[] {
                         webAccess.DownloadDestination
-                    }, ex3), false);
+                    }, ex), false);
                     return;
                 }
-                webAccess.DownloadedSize += (long)num;
-                int num2 = (int)(webAccess.DownloadedSize * (long)100 / webAccess.downloadingSize);
+                webAccess.DownloadedSize += (long)bytesRead;
+                int percentage = (int)(webAccess.DownloadedSize * (long)100 / webAccess.downloadingSize);
                 // Progress fires only when the whole percentage rises and at least 1,048,576 bytes
                 // have arrived since the last report. On a 50 MiB body, for example, that gives
                 // roughly one event per two percent.
-                if (webAccess.downloadProgressPercentage < num2 && UNIT_OF_DOWNLOAD_PROGRESS <= webAccess.DownloadedSize - webAccess.downloadProgressSize)
+                if (webAccess.downloadProgressPercentage < percentage && UNIT_OF_DOWNLOAD_PROGRESS <= webAccess.DownloadedSize - webAccess.downloadProgressSize)
                 {
                     // No null check is made, so a DownloadProgressChanged handler must be attached
                     // before a download large enough to report progress.
-                    webAccess.downloadProgressChanged(webAccess, new ProgressChangedEventArgs(num2, webAccess));
-                    webAccess.downloadProgressPercentage = num2;
+                    webAccess.downloadProgressChanged(webAccess, new ProgressChangedEventArgs(percentage, webAccess));
+                    webAccess.downloadProgressPercentage = percentage;
                     webAccess.downloadProgressSize = webAccess.DownloadedSize;
                 }
                 // Each completed read queues the next one, so only one read is ever outstanding
@@ -615,13 +615,13 @@ namespace CaltaTor.MicomTool.Update
                     {
                         using (FileStream fileStream = new FileStream(WebAccess.userAgentGuidFile, FileMode.Open, FileAccess.Read))
                         {
-                            byte[] value = new byte[GUID_BINARY_SIZE];
+                            byte[] guidBytes = new byte[GUID_BINARY_SIZE];
                             // The GUID file must hold exactly 16 bytes; ReadByte returning -1
                             // confirms nothing follows. Any other length falls through and the
                             // file is overwritten with a new GUID.
-                            if (fileStream.Read(value, 0, GUID_BINARY_SIZE) == GUID_BINARY_SIZE && fileStream.ReadByte() < 0)
+                            if (fileStream.Read(guidBytes, 0, GUID_BINARY_SIZE) == GUID_BINARY_SIZE && fileStream.ReadByte() < 0)
                             {
-                                result = new Guid(value).ToString();
+                                result = new Guid(guidBytes).ToString();
                                 return result;
                             }
                         }
@@ -647,21 +647,21 @@ namespace CaltaTor.MicomTool.Update
                 {
                     throw new WebAccessException(LibraryMessageNumbers.DownloadGuidPathTooLong, new string[0], ex);
                 }
-                catch (DirectoryNotFoundException ex2)
+                catch (DirectoryNotFoundException ex)
                 {
-                    throw new WebAccessException(LibraryMessageNumbers.DownloadGuidDirectoryNotFound, new string[0], ex2);
+                    throw new WebAccessException(LibraryMessageNumbers.DownloadGuidDirectoryNotFound, new string[0], ex);
                 }
-                catch (IOException ex3)
+                catch (IOException ex)
                 {
-                    throw new WebAccessException(LibraryMessageNumbers.DownloadGuidCannotWrite, new string[0], ex3);
+                    throw new WebAccessException(LibraryMessageNumbers.DownloadGuidCannotWrite, new string[0], ex);
                 }
-                catch (UnauthorizedAccessException ex4)
+                catch (UnauthorizedAccessException ex)
                 {
-                    throw new WebAccessException(LibraryMessageNumbers.DownloadGuidUnauthorisedAccess, new string[0], ex4);
+                    throw new WebAccessException(LibraryMessageNumbers.DownloadGuidUnauthorisedAccess, new string[0], ex);
                 }
-                catch (SecurityException ex5)
+                catch (SecurityException ex)
                 {
-                    throw new WebAccessException(LibraryMessageNumbers.DownloadSecurityException, new string[0], ex5);
+                    throw new WebAccessException(LibraryMessageNumbers.DownloadSecurityException, new string[0], ex);
                 }
                 result = guid.ToString();
                 return result;
