@@ -147,8 +147,7 @@ namespace CaltaTor.MicomTool.Update
             {
                 try
                 {
-                    FileInfo fileInfo = new FileInfo(filePath);
-                    long fileLength = fileInfo.Length;
+                    long fileLength = new FileInfo(filePath).Length;
                     // A file already at the exact expected size gets no range request and is
                     // downloaded again in full.
                     if (fileLength == expectedFileSizeMaximum && fileLength == expectedFileSizeMinimum)
@@ -433,7 +432,7 @@ namespace CaltaTor.MicomTool.Update
             WebAccess webAccess = result.AsyncState as WebAccess;
             try
             {
-                webAccess.webResponse = (webAccess.webRequest.EndGetResponse(result) as HttpWebResponse);
+                webAccess.webResponse = webAccess.webRequest.EndGetResponse(result) as HttpWebResponse;
             }
             catch (IOException ex)
             {
@@ -557,8 +556,8 @@ namespace CaltaTor.MicomTool.Update
                     }, ex), false);
                     return;
                 }
-                webAccess.DownloadedSize += (long)bytesRead;
-                int percentage = (int)(webAccess.DownloadedSize * (long)100 / webAccess.downloadingSize);
+                webAccess.DownloadedSize += bytesRead;
+                int percentage = (int)(webAccess.DownloadedSize * 100 / webAccess.downloadingSize);
                 // Progress fires only when the whole percentage rises and at least 1,048,576 bytes
                 // have arrived since the last report. On a 50 MiB body, for example, that gives
                 // roughly one event per two percent.
@@ -608,7 +607,6 @@ namespace CaltaTor.MicomTool.Update
         private static string userAgentGuid
         {
             get {
-                string result;
                 if (File.Exists(WebAccess.userAgentGuidFile))
                 {
                     try
@@ -621,8 +619,7 @@ namespace CaltaTor.MicomTool.Update
                             // file is overwritten with a new GUID.
                             if (fileStream.Read(guidBytes, 0, GUID_BINARY_SIZE) == GUID_BINARY_SIZE && fileStream.ReadByte() < 0)
                             {
-                                result = new Guid(guidBytes).ToString();
-                                return result;
+                                return new Guid(guidBytes).ToString();
                             }
                         }
                     }
@@ -663,8 +660,7 @@ namespace CaltaTor.MicomTool.Update
                 {
                     throw new WebAccessException(LibraryMessageNumbers.DownloadSecurityException, new string[0], ex);
                 }
-                result = guid.ToString();
-                return result;
+                return guid.ToString();
             }
         }
 
@@ -692,9 +688,9 @@ namespace CaltaTor.MicomTool.Update
         {
             // The GUID file sits under the common application data path, so every user on the
             // machine shares one ID. The base URI override is read from the per-user local path.
-            CaltaTor.MicomTool.Update.WebAccess.userAgentGuidFile = System.IO.Path.Combine(UpdateManagerEnvironment.GetBasePath(BasePath.UpdateManagerCommonApplicationData), "GUID");
-            CaltaTor.MicomTool.Update.WebAccess.proxyCredentials = CredentialCache.DefaultCredentials;
-            CaltaTor.MicomTool.Update.WebAccess.alternativeBaseUriFile = System.IO.Path.Combine(UpdateManagerEnvironment.GetBasePath(BasePath.UpdateManagerLocalApplicationData), BASE_URI_FILE_NAME);
+            WebAccess.userAgentGuidFile = Path.Combine(UpdateManagerEnvironment.GetBasePath(BasePath.UpdateManagerCommonApplicationData), "GUID");
+            WebAccess.proxyCredentials = CredentialCache.DefaultCredentials;
+            WebAccess.alternativeBaseUriFile = Path.Combine(UpdateManagerEnvironment.GetBasePath(BasePath.UpdateManagerLocalApplicationData), BASE_URI_FILE_NAME);
         }
     }
 }
