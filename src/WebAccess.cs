@@ -300,54 +300,54 @@ namespace CaltaTor.MicomTool.Update
         public event AsyncCompletedEventHandler DownloadFileCompleted
         {
             add {
-                AsyncCompletedEventHandler asyncCompletedEventHandler = this.downloadFileCompleted;
-                AsyncCompletedEventHandler asyncCompletedEventHandler2;
+                AsyncCompletedEventHandler current = this.downloadFileCompleted;
+                AsyncCompletedEventHandler previous;
                 // A lock-free add: the loop retries whenever another thread changed the delegate
                 // between the read and the CompareExchange.
                 do
                 {
-                    asyncCompletedEventHandler2 = asyncCompletedEventHandler;
-                    AsyncCompletedEventHandler value2 = (AsyncCompletedEventHandler)Delegate.Combine(asyncCompletedEventHandler2, value);
-                    asyncCompletedEventHandler = Interlocked.CompareExchange<AsyncCompletedEventHandler>(ref this.downloadFileCompleted, value2, asyncCompletedEventHandler2);
+                    previous = current;
+                    AsyncCompletedEventHandler changed = (AsyncCompletedEventHandler)Delegate.Combine(previous, value);
+                    current = Interlocked.CompareExchange<AsyncCompletedEventHandler>(ref this.downloadFileCompleted, changed, previous);
                 }
-                while (asyncCompletedEventHandler != asyncCompletedEventHandler2);
+                while (current != previous);
             }
             remove {
-                AsyncCompletedEventHandler asyncCompletedEventHandler = this.downloadFileCompleted;
-                AsyncCompletedEventHandler asyncCompletedEventHandler2;
+                AsyncCompletedEventHandler current = this.downloadFileCompleted;
+                AsyncCompletedEventHandler previous;
                 do
                 {
-                    asyncCompletedEventHandler2 = asyncCompletedEventHandler;
-                    AsyncCompletedEventHandler value2 = (AsyncCompletedEventHandler)Delegate.Remove(asyncCompletedEventHandler2, value);
-                    asyncCompletedEventHandler = Interlocked.CompareExchange<AsyncCompletedEventHandler>(ref this.downloadFileCompleted, value2, asyncCompletedEventHandler2);
+                    previous = current;
+                    AsyncCompletedEventHandler changed = (AsyncCompletedEventHandler)Delegate.Remove(previous, value);
+                    current = Interlocked.CompareExchange<AsyncCompletedEventHandler>(ref this.downloadFileCompleted, changed, previous);
                 }
-                while (asyncCompletedEventHandler != asyncCompletedEventHandler2);
+                while (current != previous);
             }
         }
 
         public event ProgressChangedEventHandler DownloadProgressChanged
         {
             add {
-                ProgressChangedEventHandler progressChangedEventHandler = this.downloadProgressChanged;
-                ProgressChangedEventHandler progressChangedEventHandler2;
+                ProgressChangedEventHandler current = this.downloadProgressChanged;
+                ProgressChangedEventHandler previous;
                 do
                 {
-                    progressChangedEventHandler2 = progressChangedEventHandler;
-                    ProgressChangedEventHandler value2 = (ProgressChangedEventHandler)Delegate.Combine(progressChangedEventHandler2, value);
-                    progressChangedEventHandler = Interlocked.CompareExchange<ProgressChangedEventHandler>(ref this.downloadProgressChanged, value2, progressChangedEventHandler2);
+                    previous = current;
+                    ProgressChangedEventHandler changed = (ProgressChangedEventHandler)Delegate.Combine(previous, value);
+                    current = Interlocked.CompareExchange<ProgressChangedEventHandler>(ref this.downloadProgressChanged, changed, previous);
                 }
-                while (progressChangedEventHandler != progressChangedEventHandler2);
+                while (current != previous);
             }
             remove {
-                ProgressChangedEventHandler progressChangedEventHandler = this.downloadProgressChanged;
-                ProgressChangedEventHandler progressChangedEventHandler2;
+                ProgressChangedEventHandler current = this.downloadProgressChanged;
+                ProgressChangedEventHandler previous;
                 do
                 {
-                    progressChangedEventHandler2 = progressChangedEventHandler;
-                    ProgressChangedEventHandler value2 = (ProgressChangedEventHandler)Delegate.Remove(progressChangedEventHandler2, value);
-                    progressChangedEventHandler = Interlocked.CompareExchange<ProgressChangedEventHandler>(ref this.downloadProgressChanged, value2, progressChangedEventHandler2);
+                    previous = current;
+                    ProgressChangedEventHandler changed = (ProgressChangedEventHandler)Delegate.Remove(previous, value);
+                    current = Interlocked.CompareExchange<ProgressChangedEventHandler>(ref this.downloadProgressChanged, changed, previous);
                 }
-                while (progressChangedEventHandler != progressChangedEventHandler2);
+                while (current != previous);
             }
         }
 
