@@ -356,8 +356,8 @@ namespace CaltaTor.MicomTool.Update
             // characters, for example realm="a\"b" yields a"b.
             while (startIndex < target.Length)
             {
-                int commaIndex = target.IndexOf('=', startIndex);
-                if (commaIndex < 0 || commaIndex == target.Length - 1)
+                int equalsIndex = target.IndexOf('=', startIndex);
+                if (equalsIndex < 0 || equalsIndex == target.Length - 1)
                 {
                     break;
                 }
@@ -365,9 +365,9 @@ namespace CaltaTor.MicomTool.Update
                 // The attribute is everything from the scan position to the '=', so any comma or
                 // space left from the previous pair is included. Both are trimmed before
                 // comparing.
-                string attribute = target.Substring(startIndex, commaIndex - startIndex);
+                string attribute = target.Substring(startIndex, equalsIndex - startIndex);
 
-                int valueStartIndex = target.IndexOf('"', commaIndex + 1);
+                int valueStartIndex = target.IndexOf('"', equalsIndex + 1);
                 // Unquoted values are never matched. The scan jumps to the next quote, even if
                 // that quote belongs to a later attribute.
                 if (valueStartIndex < 0 || valueStartIndex == target.Length - 1)
