@@ -249,7 +249,7 @@ namespace CaltaTor.MicomTool.Update
             }
 
             // クライアント起因のプロトコルエラー（HTTPエラー）の場合
-            return new WebAccessException(LibraryMessageNumbers.WebExceptionProtocolError, new string[] { ((int)response.StatusCode).ToString() }, webException);
+            return new WebAccessException(LibraryMessageNumbers.WebExceptionProtocolError, new string[] { statusCode.ToString() }, webException);
         }
 
         /// <summary>
@@ -351,7 +351,6 @@ namespace CaltaTor.MicomTool.Update
         private static string getRealm(string target)
         {
             int startIndex = 0;
-            target.ToCharArray();
             // The method scans key="value" pairs. A value may contain backslash-escaped
             // characters, for example realm="a\"b" yields a"b.
             while (startIndex < target.Length)
