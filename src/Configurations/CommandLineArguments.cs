@@ -397,20 +397,20 @@ namespace CaltaTor.MicomTool.Update.Configurations
             // 指定なし(検索しない)場合は引数に含めない
             if (!string.IsNullOrEmpty(microcontrollerName))
             {
-                arguments += "-microcontrollers ";
+                arguments += ARGUMENT_MICROCONTROLLERS_NAME + " ";
                 arguments += quoteArgument(escapeArgument(microcontrollerName)) + " ";
             }
 
             // それぞれ指定されていた場合のみ引数にセット
             if (!string.IsNullOrEmpty(deviceNickname))
             {
-                arguments += "-nickname ";
+                arguments += ARGUMENT_DEVICE_NICKNAME + " ";
                 arguments += quoteArgument(escapeArgument(deviceNickname)) + " ";
             }
 
             if (!string.IsNullOrEmpty(deviceProductName))
             {
-                arguments += "-product ";
+                arguments += ARGUMENT_DEVICE_PRODUCT_NAME + " ";
                 arguments += quoteArgument(escapeArgument(deviceProductName)) + " ";
             }
 
